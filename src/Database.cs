@@ -31,8 +31,8 @@ public class Database
             using (SqliteConnection connection = new SqliteConnection(_connString))
             {
                 SqliteCommand command = connection.CreateCommand();
-                command.Parameters.AddWithValue("@truckcolor", CO.EC("pink"));
-                command.Parameters.AddWithValue("@drivername", CO.EC("bob"));
+                command.Parameters.AddWithValue("@truckcolor", CO.EC(color.ToString().ToLower()));
+                command.Parameters.AddWithValue("@drivername", CO.EC(driverName));
                 command.CommandText = insertQuery;
                 connection.Open();
                 command.ExecuteNonQuery();

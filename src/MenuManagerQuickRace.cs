@@ -318,7 +318,7 @@ public class MenuManagerQuickRace : MonoBehaviour   {
     void FadeToWhite()
     {
         foreach (Material fadingMaterial in this._fadingMaterials)
-            fadingMaterial.SetColor("_Color", Color.Lerp(fadingMaterial.color, Color.red, Time.deltaTime));
+            fadingMaterial.SetColor("_Color", Color.Lerp(fadingMaterial.color, Color.white, Time.deltaTime));
     }
 
     // Update is called once per frame
@@ -374,8 +374,8 @@ public class MenuManagerQuickRace : MonoBehaviour   {
                 this.NextDifficulty();
         }
 
-        // A tapped item is tinted red and added to _fadingMaterials, which FadeToWhite updates
-        // every frame. The list is not cleared in this class, so it grows by one entry per tap.
+        // A tapped item is tinted red and added to _fadingMaterials, which FadeToWhite eases back to
+        // white every frame. The list is not cleared in this class, so it grows by one entry per tap.
         if (Input.GetMouseButtonDown(0))
         {
             GameObject clickedItem = Utils.GetClickedMenuItem(this._menuCamera);

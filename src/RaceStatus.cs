@@ -1,0 +1,6 @@
+public enum RaceStatus
+{
+    RaceCountdown,
+    RaceStarted,
+    RaceFinished
+}

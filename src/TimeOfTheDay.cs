@@ -1,0 +1,5 @@
+public enum TimeOfTheDay
+{
+    Day,
+    Night
+}

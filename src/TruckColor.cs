@@ -1,0 +1,12 @@
+public enum TruckColor
+{
+    Black,
+    Blue,
+    Green,
+    LightBlue,
+    Orange,
+    Red,
+    Silver,
+    White,
+    Yellow
+}

@@ -1,0 +1,6 @@
+public enum UpgradeStatus
+{
+    New,
+    Owned,
+    Equipped
+}

@@ -1,0 +1,8 @@
+// Stand-in for Unity's ContactPoint.
+namespace UnityEngine
+{
+    public struct ContactPoint
+    {
+        public Vector3 point;
+    }
+}

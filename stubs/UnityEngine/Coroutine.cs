@@ -1,0 +1,7 @@
+// Stand-in for Unity's Coroutine: what StartCoroutine hands back.
+namespace UnityEngine
+{
+    public sealed class Coroutine : YieldInstruction
+    {
+    }
+}

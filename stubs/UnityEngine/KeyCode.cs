@@ -1,0 +1,15 @@
+// Stand-in for Unity's KeyCode: the keys the game reads.
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None,
+        Return,
+        Escape,
+        Space,
+        UpArrow,
+        DownArrow,
+        RightArrow,
+        LeftArrow
+    }
+}

@@ -1,0 +1,26 @@
+// Stand-in for Unity's PlayerPrefs: kept in memory; the host loads and saves them.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class PlayerPrefs
+    {
+        internal static readonly SortedDictionary<string, string> values = new SortedDictionary<string, string>();
+
+        public static string GetString(string key)
+        {
+            string value;
+            return values.TryGetValue(key, out value) ? value : string.Empty;
+        }
+
+        public static void SetString(string key, string value)
+        {
+            values[key] = value;
+        }
+
+        public static void DeleteAll()
+        {
+            values.Clear();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Unity's RaycastHit.
+namespace UnityEngine
+{
+    public struct RaycastHit
+    {
+        public Collider collider;
+        public Vector3 point;
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for Unity's Resolution.
+namespace UnityEngine
+{
+    public struct Resolution
+    {
+        public int width;
+        public int height;
+        public int refreshRate;
+    }
+}

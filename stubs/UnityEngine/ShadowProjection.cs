@@ -1,0 +1,9 @@
+// Stand-in for Unity's ShadowProjection.
+namespace UnityEngine
+{
+    public enum ShadowProjection
+    {
+        CloseFit,
+        StableFit
+    }
+}

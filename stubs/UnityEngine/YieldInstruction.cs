@@ -1,0 +1,7 @@
+// Stand-in for Unity's YieldInstruction.
+namespace UnityEngine
+{
+    public class YieldInstruction
+    {
+    }
+}
