@@ -1,0 +1,49 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests : GameTest
+{
+    [Fact]
+    public void EveryLevelBuildsAndRunsWithoutAnException()
+    {
+        NewSession(1);
+        PlayerPrefs.SetString("quickrace_numberoflaps", "4");
+        foreach (string level in Levels.Names)
+        {
+            Host.LoadLevel(level);
+            Wait(1);
+            Assert.Equal(level, Host.Level);
+        }
+        Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void TypedInputGoesFromTheIntroThroughARaceBackToTheMenu()
+    {
+        File.Delete("playerprefs.txt");
+        TextReader input = Console.In;
+        TextWriter output = Console.Out;
+        StringWriter printed = new StringWriter();
+        Console.SetIn(new StringReader("wait 15\nkey Return\nwait 1\nkey Left\nwait 0.2\nkey Left\nwait 0.2\nclick QuickRace_Text_Race\nwait 3\n" +
+                                       "key Return\nwait 1\nclick Container_Race\nwait 100\nwait 3\nshow\nquit\n"));
+        Console.SetOut(printed);
+        try
+        {
+            Program.Main();
+        }
+        finally
+        {
+            Console.SetIn(input);
+            Console.SetOut(output);
+        }
+        string log = printed.ToString();
+        int race = log.IndexOf("Loading level TrackBase");
+        Assert.True(log.IndexOf("Loading level TruckSelection") < log.IndexOf("Loading level Shop") && log.IndexOf("Loading level Shop") < race);
+        Assert.True(race > 0 && log.IndexOf("Loading level Menu", race) > race);
+        Assert.Contains("Race_Session", log.Substring(log.LastIndexOf("Level Menu")));
+        Assert.Contains("menumode=menu", File.ReadAllText("playerprefs.txt"));
+        Assert.Empty(Host.Errors);
+    }
+}
