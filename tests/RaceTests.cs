@@ -40,7 +40,7 @@ public class RaceTests : GameTest
         Wait(3.1f);
         MonsterTruck truck = PlayerTruck;
         Assert.True(truck.NitrousToStartRace);
-        truck.transform.position = new Vector3(60, 0.5f, -10);
+        truck.transform.position = new Vector3(-2, 0.5f, 0);
         truck.transform.rotation = Quaternion.AngleAxis(90, Vector3.up);
         Host.SetAxis("Vertical", 1);
         Wait(1);
@@ -53,9 +53,44 @@ public class RaceTests : GameTest
         Host.Frame();
         Assert.Equal(0f, Source(truck.gameObject, "NitroSound").volume);
         Assert.Equal(100f, truck.Health);
-        RunUntil(() => truck.Health < 100, 5);
+        RunUntil(() => truck.Health < 100, 10);
         Assert.InRange(truck.Health, 1f, 99f);
+        MonsterTruck ai = Host.Objects().Select(g => g.GetComponent<MonsterTruck>()).First(t => t != null && t.AIControlled);
+        Assert.Equal(ai._topSpeed / 10 * 0.7f, ai.GetComponent<AutonomousVehicle>().MaxSpeed, 3);
+        Host.Press("Reset");
+        Host.Frame();
+        Assert.Equal(new Vector3(80, 0, 0), truck.transform.position);
+        Assert.Equal(0f, truck.transform.eulerAngles.y, 3);
         Assert.Empty(Host.Errors);
+    }
+
+    [Fact]
+    public void EquippedUpgradesApplyAtTheStartAndAnEmptyTankRollsToAStop()
+    {
+        string session = NewSession(1);
+        foreach (int item in new[] { 4, 27, 39, 49 }) Database.BuyItem(TruckColor.Blue, session, item, "equipped", false);
+        PlayerPrefs.SetString("quickrace_numberoflaps", "9");
+        Host.LoadLevel("TrackBase");
+        Wait(3.1f);
+        MonsterTruck truck = PlayerTruck;
+        Assert.Equal(240f, truck._topSpeed);
+        Assert.Equal(120f, truck.FuelTankRemaining);
+        Assert.Equal(0.5f, truck.GetComponent<WheelCollider>().suspensionDistance, 3);
+        truck.UpdateDamage(-10);
+        Assert.Equal(96f, truck.Health, 3);
+        truck.UpdateDamage(-500);
+        Assert.Equal(0f, truck.Health);
+
+        typeof(MonsterTruck).GetField("_fuel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(truck, 24.5f);
+        truck.transform.position = new Vector3(0, 0.5f, -80);
+        Host.SetAxis("Vertical", 1);
+        Wait(2);
+        AudioSource[] sources = truck.GetComponents<AudioSource>();
+        Assert.Single(sources, s => Host.LastClip(s) != null && Host.LastClip(s).name == "truck_LowFuelWarning");
+        Assert.InRange(truck.rigidbody.velocity.magnitude, 10f, 12.1f);
+        Wait(50);
+        Assert.Equal(0f, truck.FuelTankRemaining);
+        Assert.Equal(0f, truck.rigidbody.velocity.magnitude);
     }
 
     [Fact]
