@@ -205,6 +205,15 @@ public class MenuTests : GameTest
     [Fact]
     public void TruckSelectionStartsOneSessionOfNineTrucksAndOpensTheShop()
     {
+        MainMenu();
+        Host.LoadLevel("TruckSelection");
+        Key(KeyCode.LeftArrow);
+        Assert.Equal("Max Diesel", Find("Text_DriverName").GetComponent<TextMesh>().text);
+        Key(KeyCode.RightArrow);
+        Assert.Equal("Sandy Dunes", Find("Text_DriverName").GetComponent<TextMesh>().text);
+        Assert.Equal(Find("Transform_Blue").transform.position, Camera.main.transform.position);
+        Key(KeyCode.Escape);
+        Assert.Equal("Menu", Host.Level);
         string first = NewSession(3);
         string second = NewSession(2);
         Assert.Equal("Shop", Host.Level);

@@ -105,12 +105,12 @@ namespace UnityEngine
 
         public void SendMessage(string methodName)
         {
-            Host.SendToAll(this, methodName, null, false);
+            Host.SendToAll(this, methodName, null);
         }
 
         public void SendMessage(string methodName, object value)
         {
-            Host.SendToAll(this, methodName, value, true);
+            Host.SendToAll(this, methodName, value);
         }
 
         public static GameObject CreatePrimitive(PrimitiveType type)

@@ -254,31 +254,30 @@ namespace UnityEngine
                 if (mb.on && mb.started && !mb.IsGone) Send(mb, message);
         }
 
-        internal static void Send(MonoBehaviour mb, string method)
+        /// <summary>Sends a message to a script; one written as a coroutine starts as one.</summary>
+        internal static void Send(MonoBehaviour mb, string method, object value = null)
         {
-            Call(mb, method, null, false);
+            IEnumerator routine = Call(mb, method, value) as IEnumerator;
+            if (routine != null) StartCoroutine(mb, routine);
         }
 
-        internal static void SendToAll(GameObject go, string method, object value, bool hasValue)
+        internal static void SendToAll(GameObject go, string method, object value)
         {
             foreach (Component c in go.components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;
-                if (mb != null && mb.awoken && !mb.IsGone) Call(mb, method, value, hasValue);
+                if (mb != null && mb.awoken && !mb.IsGone) Send(mb, method, value);
             }
         }
 
         /// <summary>Calls a script's method by name, with or without its one argument; a thrown exception is logged and the frame goes on.</summary>
-        internal static object Call(MonoBehaviour mb, string method, object value, bool hasValue)
+        internal static object Call(MonoBehaviour mb, string method, object value)
         {
             MethodInfo m = Method(mb.GetType(), method);
             if (m == null) return null;
             try
             {
-                object result = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { value });
-                if (result is IEnumerator && !hasValue && (method == "Start" || method.StartsWith("On")))
-                    StartCoroutine(mb, (IEnumerator)result);
-                return result;
+                return m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { value });
             }
             catch (TargetInvocationException ex)
             {
@@ -553,8 +552,8 @@ namespace UnityEngine
                 BoxCollider[] pair = _touchingPairs[key];
                 _touchingPairs.Remove(key);
                 if (!(pair[0].isTrigger || pair[1].isTrigger) || pair[0].IsGone || pair[1].IsGone) continue;
-                SendToAll(pair[0].gameObject, "OnTriggerExit", pair[1], true);
-                SendToAll(pair[1].gameObject, "OnTriggerExit", pair[0], true);
+                SendToAll(pair[0].gameObject, "OnTriggerExit", pair[1]);
+                SendToAll(pair[1].gameObject, "OnTriggerExit", pair[0]);
             }
             _touching = now;
         }
@@ -563,15 +562,15 @@ namespace UnityEngine
         {
             if (a.isTrigger || b.isTrigger)
             {
-                SendToAll(a.gameObject, "OnTriggerEnter", b, true);
-                SendToAll(b.gameObject, "OnTriggerEnter", a, true);
+                SendToAll(a.gameObject, "OnTriggerEnter", b);
+                SendToAll(b.gameObject, "OnTriggerEnter", a);
                 return;
             }
             if (ra.isKinematic && (rb == null || rb.isKinematic)) return;
             Vector3 relative = ra.velocity - (rb == null ? Vector3.zero : rb.velocity);
             ContactPoint[] contacts = { new ContactPoint { point = (a.transform.position + b.transform.position) / 2f } };
-            SendToAll(a.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject, contacts = contacts, relativeVelocity = relative }, true);
-            SendToAll(b.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject, contacts = contacts, relativeVelocity = -relative }, true);
+            SendToAll(a.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject, contacts = contacts, relativeVelocity = relative });
+            SendToAll(b.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject, contacts = contacts, relativeVelocity = -relative });
         }
 
         private static bool Overlap(BoxCollider a, BoxCollider b)

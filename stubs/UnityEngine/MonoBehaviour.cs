@@ -17,12 +17,12 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return Host.StartCoroutine(this, (IEnumerator)Host.Call(this, methodName, null, false));
+            return Host.StartCoroutine(this, (IEnumerator)Host.Call(this, methodName, null));
         }
 
         public Coroutine StartCoroutine(string methodName, object value)
         {
-            return Host.StartCoroutine(this, (IEnumerator)Host.Call(this, methodName, value, true));
+            return Host.StartCoroutine(this, (IEnumerator)Host.Call(this, methodName, value));
         }
 
         public static void print(object message)
