@@ -117,7 +117,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             Time.frameCount++;
             foreach (MonoBehaviour mb in Live())
-                if (!mb.started && mb.on)
+                if (!mb.started && mb.on && !mb.IsGone)
                 {
                     mb.started = true;
                     Send(mb, "Start");
@@ -126,8 +126,7 @@ namespace UnityEngine
             Each("Update");
             StepRoutines();
             Each("LateUpdate");
-            foreach (MonoBehaviour mb in Live())
-                if (mb.on) Send(mb, "OnGUI");
+            Each("OnGUI");
             FlushDestroy();
             if (pendingLevel != null) LoadLevel(pendingLevel);
         }
