@@ -32,7 +32,6 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             Console.WriteLine("Application.OpenURL " + url);
-            Host.openedUrl = url;
         }
     }
 }

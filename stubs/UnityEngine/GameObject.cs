@@ -22,11 +22,6 @@ namespace UnityEngine
             Host.Register(this);
         }
 
-        internal GameObject(string name, bool register)
-        {
-            this.name = name;
-        }
-
         public Transform transform { get { return (Transform)components[0]; } }
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }

@@ -20,7 +20,6 @@ namespace UnityEngine
         internal static string levelName;
         internal static string pendingLevel;
         internal static bool quitRequested;
-        internal static string openedUrl;
         internal static InputState input = new InputState();
 
         private static InputState _next = new InputState();
@@ -148,7 +147,6 @@ namespace UnityEngine
             Screen.Reset();
             errors.Clear();
             quitRequested = false;
-            openedUrl = null;
             Gizmos.spheres.Clear();
         }
 
@@ -156,7 +154,6 @@ namespace UnityEngine
 
         public static IList<string> Errors { get { return errors; } }
         public static bool QuitRequested { get { return quitRequested; } }
-        public static string OpenedUrl { get { return openedUrl; } }
         public static string Level { get { return levelName; } }
         public static IDictionary<string, string> Prefs { get { return PlayerPrefs.values; } }
         public static AudioClip LastClip(AudioSource source) { return source.lastClip; }
@@ -376,15 +373,21 @@ namespace UnityEngine
         private static void DestroyComponent(Component c)
         {
             MonoBehaviour mb = c as MonoBehaviour;
-            if (mb != null && mb.on)
+            if (mb != null) Retire(mb);
+            c.destroyed = true;
+            c.owner.components.Remove(c);
+            behaviours.Remove(mb);
+        }
+
+        /// <summary>The last messages a script gets before it is destroyed.</summary>
+        private static void Retire(MonoBehaviour mb)
+        {
+            if (mb.on)
             {
                 mb.on = false;
                 Send(mb, "OnDisable");
             }
-            if (mb != null && mb.awoken) Send(mb, "OnDestroy");
-            c.destroyed = true;
-            c.owner.components.Remove(c);
-            behaviours.Remove(mb);
+            if (mb.awoken) Send(mb, "OnDestroy");
         }
 
         private static void DestroyNow(GameObject root)
@@ -392,17 +395,7 @@ namespace UnityEngine
             if (root.destroyed) return;
             List<GameObject> tree = Tree(root);
             foreach (GameObject go in tree)
-                foreach (Component c in go.components.ToArray())
-                {
-                    MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb == null) continue;
-                    if (mb.on)
-                    {
-                        mb.on = false;
-                        Send(mb, "OnDisable");
-                    }
-                    if (mb.awoken) Send(mb, "OnDestroy");
-                }
+                foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray()) Retire(mb);
             foreach (GameObject go in tree)
             {
                 go.destroyed = true;
@@ -467,11 +460,12 @@ namespace UnityEngine
 
         private static GameObject Clone(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            GameObject go = new GameObject(source.name, false) { tag = source.tag, layer = source.layer, activeSelf = source.activeSelf };
+            GameObject go = new GameObject(source.name) { tag = source.tag, layer = source.layer, activeSelf = source.activeSelf };
             map[source] = go;
-            foreach (Component c in source.components)
+            map[source.transform] = go.transform;
+            foreach (Component c in source.components.Skip(1))
             {
-                Component made = c is Transform ? new Transform() : (Component)Activator.CreateInstance(c.GetType(), true);
+                Component made = (Component)Activator.CreateInstance(c.GetType(), true);
                 Attach(go, made);
                 map[c] = made;
             }
@@ -484,7 +478,6 @@ namespace UnityEngine
                 t.parentTransform = parent;
                 parent.children.Add(t);
             }
-            Register(go);
             foreach (Transform child in source.transform.children) Clone(child.gameObject, t, map);
             return go;
         }

@@ -29,8 +29,7 @@ namespace UnityEngine
 
         private static Object Find(string key)
         {
-            string root = Path.GetDirectoryName(Application.dataPath);
-            string dir = root;
+            string dir = Path.GetDirectoryName(Application.dataPath);
             foreach (string part in Path.GetDirectoryName(key).Split('/', '\\'))
             {
                 if (part.Length == 0) continue;
