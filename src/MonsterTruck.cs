@@ -24,7 +24,7 @@ public class MonsterTruck : MonoBehaviour
     private float _speed;
     private float _fuel;
     private bool _lowFuelWarned;
-    private float _nitroTankSize;
+    private int _nitroTankSize;
     private float _nitro;
     private bool _nitroOn;
     private float _health = 100f;
@@ -304,11 +304,10 @@ public class MonsterTruck : MonoBehaviour
         if (Refueling) return;
         Refueling = true;
         string sessionId = PlayerPrefs.GetString("currentsessionid");
-        int tankSize = (int)_nitroTankSize;
-        if (tankSize > 0 && _nitro < tankSize && Database.GetDriverNitroRefills(sessionId, _color, tankSize) > 0)
+        if (_nitroTankSize > 0 && _nitro < _nitroTankSize && Database.GetDriverNitroRefills(sessionId, _color, _nitroTankSize) > 0)
         {
-            Database.RemoveDriverNitroRefill(_color, sessionId, tankSize);
-            _nitro = tankSize;
+            Database.RemoveDriverNitroRefill(_color, sessionId, _nitroTankSize);
+            _nitro = _nitroTankSize;
         }
     }
 
