@@ -154,6 +154,7 @@ public class GameManagerMTR : MonoBehaviour
             Database.AddRaceResult(new RaceResult(truck, truck.GetColor(), _sessionId, _raceNumber, truck.LapProgressTotalScore, i + 1, money, truck.BestLapTimeMilliseconds));
             Database.AddDriverMoneyFromRaceWinnings(truck.GetColor(), _sessionId, money);
             if (i < _cups.Length) _cups[i].SetRacePositionAndColor(truck.GetColor(), i + 1);
+            truck.GetComponent<TruckSoundController>().TurnOffEngines();
         }
         Database.IncreaseSessionRaceNumber(_sessionId, _raceNumber);
         StartCoroutine(LeaveRace());

@@ -159,13 +159,14 @@ public class MonsterTruck : MonoBehaviour
         {
             _fuel = Mathf.MoveTowards(_fuel, _fuelTankSize, _fuelTankSize / _pitStopSeconds * Time.deltaTime);
             _health = Mathf.MoveTowards(_health, 100f, 100f / _pitStopSeconds * Time.deltaTime);
+            if (_fuel >= _fuelTankSize / 5) _lowFuelWarned = false;
         }
         TrackProgress();
     }
 
     private void Drive()
     {
-        transform.Rotate(0, _steer * _turnRate * (1 + _grip / 100) * Time.deltaTime, 0);
+        transform.Rotate(0, _steer * _turnRate * (1 + _grip / 100) * Mathf.Clamp01(Mathf.Abs(_speed)) * Time.deltaTime, 0);
         float target = _fuel > 0 && !Refueling ? _throttle * SpeedCap : 0;
         _speed = Mathf.MoveTowards(_speed, target, _acceleration * Time.deltaTime);
         if (_fuel > 0)

@@ -89,5 +89,9 @@ public class TruckController : MonoBehaviour
                 }
             }
         }
+        else
+        {
+            _truck.UpdateThrottle(0);
+        }
     }
 }

@@ -9,6 +9,11 @@ public class RaceTests : GameTest
         return truck.GetComponents<AudioSource>().First(s => s.clip != null && s.clip.name == "truck_" + clip);
     }
 
+    private static void SetFuel(MonsterTruck truck, float fuel)
+    {
+        typeof(MonsterTruck).GetField("_fuel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(truck, fuel);
+    }
+
     private static void RunUntil(System.Func<bool> done, float seconds)
     {
         for (int i = 0; i < seconds * 60 && !done(); i++) Host.Frame();
@@ -37,8 +42,14 @@ public class RaceTests : GameTest
         Database.BuyItem(TruckColor.Blue, NewSession(1), 40, "equipped", true);
         PlayerPrefs.SetString("quickrace_numberoflaps", "1");
         Host.LoadLevel("TrackBase");
-        Wait(3.1f);
         MonsterTruck truck = PlayerTruck;
+        Host.SetAxis("Horizontal", 1);
+        Wait(3.1f);
+        Assert.Equal(90f, truck.transform.eulerAngles.y, 3);
+        Host.SetAxis("Horizontal", 0);
+        MonsterTruck[] ais = Host.Objects().Select(g => g.GetComponent<MonsterTruck>()).Where(t => t != null && t.AIControlled).ToArray();
+        Assert.Equal(ais[0]._topSpeed / 10 * 0.7f, ais[0].GetComponent<AutonomousVehicle>().MaxSpeed, 3);
+        RunUntil(() => ais.All(t => t.transform.position.x > 30), 10);
         Assert.True(truck.NitrousToStartRace);
         truck.transform.position = new Vector3(-2, 0.5f, 0);
         truck.transform.rotation = Quaternion.AngleAxis(90, Vector3.up);
@@ -46,21 +57,30 @@ public class RaceTests : GameTest
         Wait(1);
         Assert.InRange(truck.rigidbody.velocity.x, 6f, 10f);
         Assert.True(truck.FuelTankRemaining < 60);
+        Key(KeyCode.RightArrow);
+        Host.Frame();
+        Assert.Equal(91.5f, truck.transform.eulerAngles.y, 3);
+        Key(KeyCode.LeftArrow);
+        Host.Frame();
         Host.Press("Nitro");
         Host.Frame();
         Assert.True(Source(truck.gameObject, "NitroSound").volume > 0);
         Host.Release("Nitro");
         Host.Frame();
         Assert.Equal(0f, Source(truck.gameObject, "NitroSound").volume);
-        Assert.Equal(100f, truck.Health);
-        RunUntil(() => truck.Health < 100, 10);
-        Assert.InRange(truck.Health, 1f, 99f);
-        MonsterTruck ai = Host.Objects().Select(g => g.GetComponent<MonsterTruck>()).First(t => t != null && t.AIControlled);
-        Assert.Equal(ai._topSpeed / 10 * 0.7f, ai.GetComponent<AutonomousVehicle>().MaxSpeed, 3);
+        float health = truck.Health;
+        RunUntil(() => truck.Health < health, 10);
+        Assert.InRange(truck.Health, 1f, health - 1);
+        Assert.InRange(truck.transform.position.x, 95f, 100f);
         Host.Press("Reset");
         Host.Frame();
         Assert.Equal(new Vector3(80, 0, 0), truck.transform.position);
         Assert.Equal(0f, truck.transform.eulerAngles.y, 3);
+        health = truck.Health;
+        float aiHealth = ais[0].Health;
+        ais[0].transform.position = truck.transform.position;
+        Host.Frame();
+        Assert.True(truck.Health < health && ais[0].Health < aiHealth);
         Assert.Empty(Host.Errors);
     }
 
@@ -81,7 +101,7 @@ public class RaceTests : GameTest
         truck.UpdateDamage(-500);
         Assert.Equal(0f, truck.Health);
 
-        typeof(MonsterTruck).GetField("_fuel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(truck, 24.5f);
+        SetFuel(truck, 24.5f);
         truck.transform.position = new Vector3(0, 0.5f, -80);
         Host.SetAxis("Vertical", 1);
         Wait(2);
@@ -109,6 +129,10 @@ public class RaceTests : GameTest
         Host.Release("Nitro");
         Host.SetAxis("Vertical", 0);
         truck.UpdateDamage(-50);
+        SetFuel(truck, 10);
+        Host.Frame();
+        AudioSource warning = truck.GetComponents<AudioSource>().First(s => Host.LastClip(s) != null && Host.LastClip(s).name == "truck_LowFuelWarning");
+        Assert.Equal(1f, Host.LastVolume(warning));
         float fuel = truck.FuelTankRemaining;
         GarageManager garage = Object.FindObjectOfType(typeof(GarageManager)) as GarageManager;
         foreach (GameObject go in Host.Objects().Where(g => g.GetComponent<GarageManager>() != null))
@@ -129,6 +153,11 @@ public class RaceTests : GameTest
         Host.Release("End Pitstop");
         Assert.False(truck.Refueling);
         Assert.Contains(truck.GetComponents<AudioSource>(), s => Host.LastClip(s) != null && Host.LastClip(s).name == "truck_RepairCompleteSound");
+        PlayerPrefs.SetString("soundfxvolume", "0.5");
+        truck.GetComponent<TruckSoundController>().UpdateVolumeSettings();
+        SetFuel(truck, 10);
+        Host.Frame();
+        Assert.Equal(0.5f, Host.LastVolume(warning));
         RunUntil(() => truck.Mechanics.Count == 0, 10);
         Host.Frame();
         Assert.Empty(truck.Mechanics);
@@ -147,8 +176,10 @@ public class RaceTests : GameTest
         Wait(0.3f);
         Assert.Equal(1f, otherZone.renderer.material.color.a);
         Assert.NotEqual(1f, localZone.renderer.material.color.a);
+        Host.SetAxis("Vertical", 1);
         RunUntil(() => race.RaceStatus == RaceStatus.RaceFinished, 60);
         Assert.Equal(RaceStatus.RaceFinished, race.RaceStatus);
+        Assert.True(race.LocalClientTruck.rigidbody.velocity.magnitude > 10);
         MonsterTruck winner = Host.Objects().Select(g => g.GetComponent<MonsterTruck>()).First(t => t != null && t.LapsDone == 1);
         Assert.True(winner.AIControlled);
         Assert.True(winner.BestLapTimeMilliseconds > 5000);
@@ -164,6 +195,8 @@ public class RaceTests : GameTest
         float alpha = localZone.renderer.material.color.a;
         Wait(4.8f);
         Assert.Equal(alpha, localZone.renderer.material.color.a);
+        Assert.Equal(0f, race.LocalClientTruck.rigidbody.velocity.magnitude);
+        Assert.All(race.LocalClientTruck.GetComponents<AudioSource>().Take(4), s => Assert.Equal(0f, s.volume));
         Assert.Equal("TrackBase", Host.Level);
         Wait(0.3f);
         Assert.Equal("Shop", Host.Level);
