@@ -62,7 +62,7 @@ public static class Program
         Host.Frame();
     }
 
-    /// <summary>The screen in text: the level's active objects with what they show and last played.</summary>
+    /// <summary>The screen in text: the level's active objects with what they show, the loops they play and the sounds they last played.</summary>
     private static void Show()
     {
         Console.WriteLine("Level " + Host.Level);
@@ -73,7 +73,11 @@ public static class Program
                     + (go.renderer.material.mainTexture == null ? "" : " " + go.renderer.material.mainTexture.name) + "]";
             if (go.GetComponent<TextMesh>() != null) seen += " \"" + go.GetComponent<TextMesh>().text + "\"";
             foreach (AudioSource source in go.GetComponents<AudioSource>())
-                if (Host.LastClip(source) != null) seen += " (" + Host.LastClip(source).name + " at " + Host.LastVolume(source).ToString(CultureInfo.InvariantCulture) + ")";
+            {
+                bool looping = source.loop && source.isPlaying;
+                AudioClip clip = looping ? source.clip : Host.LastClip(source);
+                if (clip != null) seen += " (" + clip.name + " at " + (looping ? source.volume : Host.LastVolume(source)).ToString(CultureInfo.InvariantCulture) + ")";
+            }
             if (seen.Length > 0) Console.WriteLine("  " + go.name + seen);
         }
     }

@@ -166,7 +166,7 @@ public class MonsterTruck : MonoBehaviour
 
     private void Drive()
     {
-        transform.Rotate(0, _steer * _turnRate * (1 + _grip / 100) * Mathf.Clamp01(Mathf.Abs(_speed)) * Time.deltaTime, 0);
+        transform.Rotate(0, _steer * _turnRate * (1 + _grip / 100) * Mathf.Min(Mathf.Abs(_speed), 1) * Time.deltaTime, 0);
         float target = _fuel > 0 && !Refueling ? _throttle * SpeedCap : 0;
         _speed = Mathf.MoveTowards(_speed, target, _acceleration * Time.deltaTime);
         if (_fuel > 0)

@@ -11,10 +11,5 @@ namespace UnityEngine
         {
             lastClip = animation;
         }
-
-        public void Play(string animation)
-        {
-            lastClip = animation;
-        }
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine
             get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Assets"); }
         }
 
-        public static string loadedLevelName { get { return Host.levelName; } }
-
         public static void LoadLevel(string name)
         {
             Host.pendingLevel = name;

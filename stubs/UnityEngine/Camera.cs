@@ -22,7 +22,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            return new Ray(transform.position, transform.forward);
+            return new Ray();
         }
     }
 }

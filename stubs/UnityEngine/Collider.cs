@@ -5,7 +5,7 @@ namespace UnityEngine
     {
         public bool isTrigger;
 
-        public Rigidbody attachedRigidbody
+        internal Rigidbody attachedRigidbody
         {
             get
             {

@@ -15,42 +15,17 @@ namespace UnityEngine
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
         public AudioSource audio { get { return owner.audio; } }
         public Animation animation { get { return owner.animation; } }
-        public Collider collider { get { return owner.collider; } }
-        public Camera camera { get { return owner.camera; } }
-        public Light light { get { return owner.light; } }
 
         public override string name { get { return owner.name; } set { owner.name = value; } }
-
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
 
         public T GetComponent<T>() where T : Component
         {
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T[] GetComponents<T>() where T : Component
         {
             return owner.GetComponents<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>() where T : Component
-        {
-            return transform.GetComponentsInChildren<T>();
-        }
-
-        public Component[] GetComponentsInChildren(Type type)
-        {
-            return transform.GetComponentsInChildren(type);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            owner.SendMessage(methodName, value);
         }
     }
 }

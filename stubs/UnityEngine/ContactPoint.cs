@@ -3,6 +3,5 @@ namespace UnityEngine
 {
     public struct ContactPoint
     {
-        public Vector3 point;
     }
 }

@@ -11,9 +11,6 @@ namespace UnityEngine
         internal bool activeSelf = true;
 
         public string tag = "Untagged";
-        public int layer;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -96,16 +93,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>() where T : Component
         {
             return transform.GetComponentsInChildren<T>();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            Host.SendToAll(this, methodName, null);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            Host.SendToAll(this, methodName, value);
         }
 
         public static GameObject CreatePrimitive(PrimitiveType type)

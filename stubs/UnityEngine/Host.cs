@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public const float FrameTime = 1f / 60f;
+        private const float FrameTime = 1f / 60f;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -460,7 +460,7 @@ namespace UnityEngine
 
         private static GameObject Clone(GameObject source, Transform parent, Dictionary<Object, Object> map)
         {
-            GameObject go = new GameObject(source.name) { tag = source.tag, layer = source.layer, activeSelf = source.activeSelf };
+            GameObject go = new GameObject(source.name) { tag = source.tag, activeSelf = source.activeSelf };
             map[source] = go;
             map[source.transform] = go.transform;
             foreach (Component c in source.components.Skip(1))
@@ -472,7 +472,6 @@ namespace UnityEngine
             Transform t = go.transform;
             t.localPosition = source.transform.localPosition;
             t.localRotation = source.transform.localRotation;
-            t.localScale = source.transform.localScale;
             if (parent != null)
             {
                 t.parentTransform = parent;
@@ -560,14 +559,14 @@ namespace UnityEngine
             }
             if (ra.isKinematic && (rb == null || rb.isKinematic)) return;
             Vector3 relative = ra.velocity - (rb == null ? Vector3.zero : rb.velocity);
-            ContactPoint[] contacts = { new ContactPoint { point = (a.transform.position + b.transform.position) / 2f } };
+            ContactPoint[] contacts = { new ContactPoint() };
             SendToAll(a.gameObject, "OnCollisionEnter", new Collision { gameObject = b.gameObject, contacts = contacts, relativeVelocity = relative });
             SendToAll(b.gameObject, "OnCollisionEnter", new Collision { gameObject = a.gameObject, contacts = contacts, relativeVelocity = -relative });
         }
 
         private static bool Overlap(BoxCollider a, BoxCollider b)
         {
-            Vector3 d = (a.transform.position + a.center) - (b.transform.position + b.center);
+            Vector3 d = a.transform.position - b.transform.position;
             return Math.Abs(d.x) * 2f < a.size.x + b.size.x && Math.Abs(d.y) * 2f < a.size.y + b.size.y && Math.Abs(d.z) * 2f < a.size.z + b.size.z;
         }
     }

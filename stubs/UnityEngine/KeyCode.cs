@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None,
         Return,
         Escape,
         Space,

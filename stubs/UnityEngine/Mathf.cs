@@ -5,22 +5,21 @@ namespace UnityEngine
 {
     public static class Mathf
     {
-        public const float Deg2Rad = (float)(Math.PI / 180.0);
-        public const float Rad2Deg = (float)(180.0 / Math.PI);
+        internal const float Deg2Rad = (float)(Math.PI / 180.0);
+        internal const float Rad2Deg = (float)(180.0 / Math.PI);
 
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Min(float a, float b) { return Math.Min(a, b); }
         public static float Max(float a, float b) { return Math.Max(a, b); }
-        public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
-        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-        public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
+        internal static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+        internal static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 
         public static float Clamp(float value, float min, float max)
         {
             return value < min ? min : value > max ? max : value;
         }
 
-        public static float Clamp01(float value)
+        internal static float Clamp01(float value)
         {
             return Clamp(value, 0f, 1f);
         }
@@ -36,7 +35,7 @@ namespace UnityEngine
             return current + Sign(target - current) * maxDelta;
         }
 
-        public static float Repeat(float t, float length)
+        internal static float Repeat(float t, float length)
         {
             return t - (float)Math.Floor(t / length) * length;
         }
@@ -45,12 +44,6 @@ namespace UnityEngine
         {
             t = Repeat(t, length * 2f);
             return length - Math.Abs(t - length);
-        }
-
-        public static float DeltaAngle(float current, float target)
-        {
-            float d = Repeat(target - current, 360f);
-            return d > 180f ? d - 360f : d;
         }
     }
 }

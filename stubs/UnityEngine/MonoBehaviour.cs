@@ -24,10 +24,5 @@ namespace UnityEngine
         {
             return Host.StartCoroutine(this, (IEnumerator)Host.Call(this, methodName, value));
         }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
     }
 }

@@ -32,11 +32,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return o != null;
-        }
-
         public override bool Equals(object other)
         {
             return ReferenceEquals(this, other) || (other == null && IsGone);
@@ -45,11 +40,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Host.Copy(original, null, Quaternion.identity);
         }
 
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)

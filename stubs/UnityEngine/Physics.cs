@@ -9,7 +9,6 @@ namespace UnityEngine
             GameObject target = Host.ClickTarget();
             if (target == null) return false;
             hitInfo.collider = target.collider;
-            hitInfo.point = target.transform.position;
             return true;
         }
     }

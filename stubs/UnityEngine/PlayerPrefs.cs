@@ -18,7 +18,7 @@ namespace UnityEngine
             values[key] = value;
         }
 
-        public static void DeleteAll()
+        internal static void DeleteAll()
         {
             values.Clear();
         }

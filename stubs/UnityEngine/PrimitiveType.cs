@@ -3,11 +3,6 @@ namespace UnityEngine
 {
     public enum PrimitiveType
     {
-        Sphere,
-        Capsule,
-        Cylinder,
-        Cube,
-        Plane,
-        Quad
+        Plane
     }
 }

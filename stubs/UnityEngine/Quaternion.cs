@@ -28,17 +28,12 @@ namespace UnityEngine
             return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
         }
 
-        public static Quaternion Euler(float x, float y, float z)
+        internal static Quaternion Euler(float x, float y, float z)
         {
-            return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
+            return AngleAxis(y, Vector3.up) * AngleAxis(x, new Vector3(1f, 0f, 0f)) * AngleAxis(z, Vector3.forward);
         }
 
-        public static Quaternion Euler(Vector3 euler)
-        {
-            return Euler(euler.x, euler.y, euler.z);
-        }
-
-        public static Quaternion Inverse(Quaternion q)
+        internal static Quaternion Inverse(Quaternion q)
         {
             return new Quaternion(-q.x, -q.y, -q.z, q.w);
         }
@@ -53,7 +48,6 @@ namespace UnityEngine
                 if (yaw < 0f) yaw += 360f;
                 return new Vector3(0f, yaw, 0f);
             }
-            set { this = Euler(value); }
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)

@@ -15,7 +15,5 @@ namespace UnityEngine
         {
             return min + (float)source.NextDouble() * (max - min);
         }
-
-        public static float value { get { return (float)source.NextDouble(); } }
     }
 }

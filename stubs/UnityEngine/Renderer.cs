@@ -8,12 +8,6 @@ namespace UnityEngine
         private Material _sharedMaterial;
         [NonSerialized] private Material _instance;
 
-        public Material sharedMaterial
-        {
-            get { return _sharedMaterial; }
-            set { _sharedMaterial = value; _instance = null; }
-        }
-
         /// <summary>The renderer's own copy, named "name (Instance)"; with none set, a blank "Default-Material".</summary>
         public Material material
         {
@@ -23,7 +17,7 @@ namespace UnityEngine
                     _instance = _sharedMaterial == null ? new Material("Default-Material") : new Material(_sharedMaterial) { name = _sharedMaterial.name + " (Instance)" };
                 return _instance;
             }
-            set { sharedMaterial = value; }
+            set { _sharedMaterial = value; _instance = null; }
         }
     }
 }

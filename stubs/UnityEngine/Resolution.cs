@@ -5,6 +5,5 @@ namespace UnityEngine
     {
         public int width;
         public int height;
-        public int refreshRate;
     }
 }

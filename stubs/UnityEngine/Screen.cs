@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         public static int width { get; private set; }
         public static int height { get; private set; }
-        public static bool fullScreen { get; private set; }
         public static bool showCursor = true;
 
         static Screen()
@@ -19,9 +18,9 @@ namespace UnityEngine
             {
                 return new[]
                 {
-                    new Resolution { width = 640, height = 480, refreshRate = 60 },
-                    new Resolution { width = 1280, height = 720, refreshRate = 60 },
-                    new Resolution { width = 1920, height = 1080, refreshRate = 60 }
+                    new Resolution { width = 640, height = 480 },
+                    new Resolution { width = 1280, height = 720 },
+                    new Resolution { width = 1920, height = 1080 }
                 };
             }
         }
@@ -30,7 +29,6 @@ namespace UnityEngine
         {
             Screen.width = width;
             Screen.height = height;
-            fullScreen = fullscreen;
         }
 
         internal static void Reset()

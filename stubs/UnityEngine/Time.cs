@@ -6,6 +6,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float time { get; internal set; }
         public static float timeScale = 1f;
-        public static int frameCount { get; internal set; }
+        internal static int frameCount { get; set; }
     }
 }

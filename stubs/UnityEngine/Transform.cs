@@ -11,7 +11,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
 
         public Transform parent
         {
@@ -41,32 +40,15 @@ namespace UnityEngine
             set { localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value; }
         }
 
-        public Vector3 localEulerAngles
-        {
-            get { return localRotation.eulerAngles; }
-            set { localRotation = Quaternion.Euler(value.x, value.y, value.z); }
-        }
+        public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } }
 
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
-        }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-
-        public Vector3 right { get { return rotation * Vector3.right; } }
-
-        public int childCount { get { return children.Count; } }
 
         public int GetChildCount()
         {
             return children.Count;
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         /// <summary>Finds a direct child by name, active or not, or a path of names split by '/'.</summary>
@@ -102,22 +84,17 @@ namespace UnityEngine
             localRotation = localRotation * Quaternion.Euler(xAngle, yAngle, zAngle);
         }
 
-        public void Rotate(Vector3 eulerAngles)
-        {
-            Rotate(eulerAngles.x, eulerAngles.y, eulerAngles.z);
-        }
-
         public IEnumerator GetEnumerator()
         {
             return children.ToArray().GetEnumerator();
         }
 
-        public new T[] GetComponentsInChildren<T>() where T : Component
+        public T[] GetComponentsInChildren<T>() where T : Component
         {
             return Array.ConvertAll(GetComponentsInChildren(typeof(T)), c => (T)c);
         }
 
-        public new Component[] GetComponentsInChildren(Type type)
+        public Component[] GetComponentsInChildren(Type type)
         {
             List<Component> list = new List<Component>();
             foreach (GameObject go in Host.Tree(gameObject))

@@ -5,7 +5,7 @@ using UnityEngine;
 public class SteerForPathSimplified : Steering
 {
     public Transform Path;
-    public float ArrivalRadius = 1f;
+    private const float ArrivalRadius = 1f;
     private int _next = 1;
 
     public override Transform Goal(Vector3 from)
