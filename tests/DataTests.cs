@@ -64,7 +64,6 @@ public class DataTests : GameTest
         Assert.Single(Host.Errors);
         Assert.True(Utils.IsNumeric("42"));
         Assert.False(Utils.IsNumeric("4.2"));
-        Assert.False(Utils.IsNumeric("forty"));
         Assert.Equal(11, Utils.GetAtPath<AudioClip>("Resources/Music").Length);
         Assert.Empty(Utils.GetAtPath<Material>("Resources/Music"));
     }

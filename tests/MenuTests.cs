@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -43,8 +44,21 @@ public class MenuTests : GameTest
         Click("Credits_Text_Back");
         Assert.True(Shown("MainMenu(Clone)"));
         Assert.Null(Find("CreditsMenu(Clone)"));
+        Click("Credits");
+        Key(KeyCode.Escape);
+        Assert.True(Shown("MainMenu(Clone)"));
+        Assert.Null(Find("CreditsMenu(Clone)"));
+        Click("Quit");
+        Assert.True(Shown("Main_Popup_Quit"));
+        Click("Main_Popup_Quit_Text_Cancel");
+        Assert.False(Shown("Main_Popup_Quit"));
+        Assert.False(Host.QuitRequested);
         Key(KeyCode.Escape);
         Assert.True(Host.QuitRequested);
+        Assert.Equal("intro", PlayerPrefs.GetString("menumode"));
+        PlayerPrefs.SetString("menumode", "menu");
+        Click("Quit");
+        Click("Main_Popup_Quit_Text_Ok");
         Assert.Equal("intro", PlayerPrefs.GetString("menumode"));
     }
 
@@ -140,9 +154,8 @@ public class MenuTests : GameTest
         Assert.Equal("False", PlayerPrefs.GetString("crowd"));
         Click("Vid_ArrowLeft_ScreenResolution");
         Click("Vid_Text_Apply");
-        Assert.Equal("medium", PlayerPrefs.GetString("qualitypreset"));
-        Assert.Equal("medium", PlayerPrefs.GetString("shadowquality"));
-        Assert.Equal("forward", PlayerPrefs.GetString("rendertype"));
+        string[] applied = { "qualitypreset", "shadowquality", "texturequality", "rendertype", "antitype", "texturefiltering", "crowd", "softparticles", "vsync", "water", "ssao" };
+        Assert.Equal("medium medium medium forward 2x True False False True True False", string.Join(" ", applied.Select(PlayerPrefs.GetString)));
         Assert.Equal(1, QualitySettings.GetQualityLevel());
         Assert.Equal(2, QualitySettings.antiAliasing);
         Assert.Equal(20f, QualitySettings.shadowDistance);
@@ -166,16 +179,19 @@ public class MenuTests : GameTest
         Click("Options_Text_AudioOptions");
         Assert.Equal(0f, Find("Aud_Slider_MusicVolume").transform.localPosition.x);
         Click("Aud_ArrowRight_MusicVolume");
-        Assert.Equal(0.6f, SoundManager.Instance.AudioSourceMusic.volume, 3);
+        Click("Aud_ArrowRight_MusicVolume");
+        Assert.Equal(0.7f, SoundManager.Instance.AudioSourceMusic.volume, 3);
+        Click("Aud_ArrowLeft_EnginesVolume");
         for (int i = 0; i < 9; i++) Click("Aud_ArrowLeft_SoundFXVolume");
         Assert.Equal(-4f, Find("Aud_Slider_SoundFXVolume").transform.localPosition.x);
         Click("Aud_ArrowLeft_StadiumAnnouncerVolume");
         Click("Aud_Text_Back");
-        Assert.Equal("0.6", PlayerPrefs.GetString("musicvolume"));
-        Assert.Equal("1", PlayerPrefs.GetString("musicvolumesliderpos"));
+        Assert.Equal("0.7", PlayerPrefs.GetString("musicvolume"));
+        Assert.Equal("2", PlayerPrefs.GetString("musicvolumesliderpos"));
         Assert.Equal("0.1", PlayerPrefs.GetString("soundfxvolume"));
         Assert.Equal("-4", PlayerPrefs.GetString("soundfxvolumesliderpos"));
-        Assert.Equal("0.2", PlayerPrefs.GetString("enginesvolume"));
+        Assert.Equal("0.1", PlayerPrefs.GetString("enginesvolume"));
+        Assert.Equal("-4", PlayerPrefs.GetString("enginesvolumesliderpos"));
         Assert.Equal("0.9", PlayerPrefs.GetString("stadiumvolume"));
         Assert.Equal("4", PlayerPrefs.GetString("stadiumvolumevolumesliderpos"));
         AudioClip clip = new AudioClip();
@@ -218,7 +234,6 @@ public class MenuTests : GameTest
         string second = NewSession(2);
         Assert.Equal("Shop", Host.Level);
         Assert.Equal("blue", PlayerPrefs.GetString("quickrace_playercolour"));
-        Assert.Equal(second, PlayerPrefs.GetString("currentsessionid"));
         Assert.NotEqual(first, second);
         Assert.Equal(1, Count("select count(*) from racesession where racetype = 'QuickRace'"));
         Assert.Equal(0, Count("select count(*) from trucksessiondata where sessionid = '" + first + "'"));

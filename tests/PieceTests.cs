@@ -72,5 +72,7 @@ public class PieceTests : GameTest
         Find("LightRig").GetComponent<LightRigController>().SetGreen();
         Assert.True(Shown("LightRig_GreenAmbient"));
         Assert.False(Shown("LightRig_RedAmbient"));
+        Find("LightRig").GetComponent<LightRigController>().SetRed();
+        Assert.True(Shown("LightRig_RedAmbient"));
     }
 }

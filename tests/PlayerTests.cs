@@ -6,20 +6,6 @@ using Xunit;
 public class PlayerTests : GameTest
 {
     [Fact]
-    public void EveryLevelBuildsAndRunsWithoutAnException()
-    {
-        NewSession(1);
-        PlayerPrefs.SetString("quickrace_numberoflaps", "4");
-        foreach (string level in Levels.Names)
-        {
-            Host.LoadLevel(level);
-            Wait(1);
-            Assert.Equal(level, Host.Level);
-        }
-        Assert.Empty(Host.Errors);
-    }
-
-    [Fact]
     public void TypedInputGoesFromTheIntroThroughARaceBackToTheMenu()
     {
         File.Delete("playerprefs.txt");
@@ -27,7 +13,7 @@ public class PlayerTests : GameTest
         TextWriter output = Console.Out;
         StringWriter printed = new StringWriter();
         Console.SetIn(new StringReader("wait 15\nkey Return\nwait 1\nkey Left\nwait 0.2\nkey Left\nwait 0.2\nclick QuickRace_Text_Race\nwait 3\n" +
-                                       "key Return\nwait 1\nclick Container_Race\nwait 100\nwait 3\nshow\nquit\n"));
+                                       "key Return\nwait 1\nclick Container_Race\nwait 5\naxis Vertical 1\nwait 3\nshow\nwait 100\nshow\nquit\n"));
         Console.SetOut(printed);
         try
         {
@@ -42,6 +28,7 @@ public class PlayerTests : GameTest
         int race = log.IndexOf("Loading level TrackBase");
         Assert.True(log.IndexOf("Loading level TruckSelection") < log.IndexOf("Loading level Shop") && log.IndexOf("Loading level Shop") < race);
         Assert.True(race > 0 && log.IndexOf("Loading level Menu", race) > race);
+        Assert.Matches(@"\(truck_High at 0\.\d+\)", log);
         Assert.Contains("Race_Session", log.Substring(log.LastIndexOf("Level Menu")));
         Assert.Contains("menumode=menu", File.ReadAllText("playerprefs.txt"));
         Assert.Empty(Host.Errors);

@@ -192,6 +192,7 @@ public class RaceTests : GameTest
         Assert.Equal("mechanic_" + colour + " (Instance)", Skin("Podium_Mechanic"));
         Assert.Equal("hold cup idle", Host.LastAnimation(Find("Podium_1").animation));
         Assert.Equal("hold cub celebrate", Host.LastAnimation(Find("Podium_2").animation));
+        Assert.Equal("cup_bronze (Instance)", Find("Podium_3").transform.Find("Podium_Cup").renderer.material.name);
         float alpha = localZone.renderer.material.color.a;
         Wait(4.8f);
         Assert.Equal(alpha, localZone.renderer.material.color.a);
@@ -202,6 +203,7 @@ public class RaceTests : GameTest
         Assert.Equal("Shop", Host.Level);
         Click("Container_Race");
         Assert.Equal("TrackBase", Host.Level);
+        PlayerPrefs.SetString("menumode", "intro");
         RunUntil(() => GameManagerMTR.Instance.RaceStatus == RaceStatus.RaceFinished, 60);
         Wait(5.1f);
         Assert.Equal("Menu", Host.Level);
@@ -232,7 +234,12 @@ public class RaceTests : GameTest
         Key(KeyCode.Escape);
         Click("Pause_Text_Quit");
         Assert.True(Shown("Pause_Popup"));
+        Key(KeyCode.Escape);
+        Assert.False(Shown("Pause_Popup"));
+        Assert.True(Shown("PauseMenu(Clone)"));
         Assert.Equal("TrackBase", Host.Level);
+        PlayerPrefs.SetString("menumode", "intro");
+        Click("Pause_Text_Quit");
         Click("Pause_Popup_Text_Ok");
         Assert.Equal("Menu", Host.Level);
         Assert.Equal(1f, Time.timeScale);
