@@ -4,6 +4,7 @@ public class DisableObjects : MonoBehaviour {
 	
 	public GameObject theObject;
 	private Renderer[] renders;
+	private int inside = 0;
 	
 	/// <summary>
 	/// Renderers are cached once, so renderers added under theObject later are never toggled.
@@ -18,16 +19,19 @@ public class DisableObjects : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Every collider that enters or exits flips all renderers. With overlapping colliders, the
-	/// first exit shows the scenery again.
+	/// Any collider that enters hides all renderers; they show again once the last collider inside
+	/// has left.
 	/// </summary>
 	void OnTriggerEnter () {
+		inside++;
 		foreach(Renderer render in renders){
 			render.enabled = false;
 		}
 	}
 	
 	void OnTriggerExit () {
+		if (--inside > 0)
+			return;
 		foreach(Renderer render in renders){
 			render.enabled = true;
 		}

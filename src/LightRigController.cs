@@ -27,6 +27,7 @@ public class LightRigController : MonoBehaviour
         if (GameManagerMTR.Instance.TimeOfDay == TimeOfTheDay.Night)
         {
             _greenAmbient.active = true;
+            _redAmbient.active = false;
         }
         _redLights.renderer.material = Resources.Load("Track/lightrig_redoff") as Material;
         _greenLights.renderer.material = Resources.Load("Track/lightrig_greenon") as Material;
@@ -37,6 +38,7 @@ public class LightRigController : MonoBehaviour
         if (GameManagerMTR.Instance.TimeOfDay == TimeOfTheDay.Night)
         {
             _redAmbient.active = true;
+            _greenAmbient.active = false;
         }
         _redLights.renderer.material = Resources.Load("Track/lightrig_redon") as Material;
         _greenLights.renderer.material = Resources.Load("Track/lightrig_greenoff") as Material;

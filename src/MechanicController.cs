@@ -80,7 +80,7 @@ public class MechanicController : MonoBehaviour
         _steerForTarget.Target = wayPointContainer.transform.Find("Waypoint_1");
         _target = _steerForTarget.Target;;
 
-        if (_truck.transform.localEulerAngles.y >= 315f && _truck.transform.localEulerAngles.y <= 135f)
+        if (_truck.transform.localEulerAngles.y >= 315f || _truck.transform.localEulerAngles.y <= 135f)
         {
             _waypointSet = 1;
         }

@@ -54,7 +54,7 @@ public class MenuManager : MonoBehaviour
         PlayerPrefs.SetString("water", "True");
         //sound
         PlayerPrefs.SetString("musicvolume", "0.6");
-        PlayerPrefs.SetString("musicvolumesliderpos", "0");
+        PlayerPrefs.SetString("musicvolumesliderpos", "1");
         PlayerPrefs.SetString("enginesvolume", "0.2");
         PlayerPrefs.SetString("enginesvolumesliderpos", "-3");
         PlayerPrefs.SetString("soundfxvolume", "1");

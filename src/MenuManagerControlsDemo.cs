@@ -80,7 +80,7 @@ public class MenuManagerControlsDemo : MonoBehaviour
         }
 
         // Mouse input.
-        if (Input.GetMouseButtonDown(0))
+        if (Input.GetMouseButtonDown(0) && !_confirmNotAvailableShown)
         {
             GameObject hitGameObject = Utils.GetClickedMenuItem(_menuCamera);
             if (hitGameObject == null)
@@ -104,7 +104,7 @@ public class MenuManagerControlsDemo : MonoBehaviour
             }
         }
 
-        if (Input.GetKeyUp(KeyCode.Return))
+        if (Input.GetKeyUp(KeyCode.Return) && !_confirmNotAvailableShown)
         {
             ActivateItem();
             if (_selectedMenuObject == _back)

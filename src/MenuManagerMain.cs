@@ -175,9 +175,9 @@ public class MenuManagerMain : MonoBehaviour
             // Return
             if (Input.GetKeyUp(KeyCode.Return))
             {
-	            // ActivateItem plays the select sound here and again inside each Show method, so
-	            // Return plays it twice; Quit via Return only shows the confirmation.
-	            ActivateItem();
+	            // Each Show method plays the select sound itself; the quit confirmation does not, so
+	            // it is played here for Quit alone.
+	            if (_selectedMenuObject == _quit) ActivateItem();
                 // Compared by name, not by reference as the move methods do, so the item objects
                 // must keep these exact names.
                 if (_selectedMenuObject.name == "Race_Session") ShowQuickRaceMenu();

@@ -161,21 +161,21 @@ public class MenuManagerOptions : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// On a change, the outgoing material is tinted red and queued to fade back to white. The new
-	/// material is then loaded from Resources by the distance name, e.g. "far" loads
-	/// Menu/text/materials/far.
+	/// The material is loaded from Resources by the distance name, e.g. "far" loads
+	/// Menu/text/materials/far. On a change, the new material is then tinted red and queued to fade
+	/// back to white.
 	/// </summary>
 	private void SetCameraDistanceMaterial(bool initialising)
 	{
+		// If no material with that name exists, the cast gives null.
+		_cameraDistanceValue.renderer.material = Resources.Load("Menu/text/materials/"+_currentCameraDistance) as Material;
+		
+		
 		if(!initialising)
 		{
 			_cameraDistanceValue.renderer.material.SetColor("_Color", Color.red);
 			_fadingMaterials.Add(_cameraDistanceValue.renderer.material);
 		}
-		
-		
-		// If no material with that name exists, the cast gives null.
-		_cameraDistanceValue.renderer.material = Resources.Load("Menu/text/materials/"+_currentCameraDistance) as Material;
 	}
 	
 	/// <summary>

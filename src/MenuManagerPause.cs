@@ -146,6 +146,7 @@ public class MenuManagerPause : MonoBehaviour
                 ResetMaterials();
                 Material m = clickedItem.renderer.material;
                 m.SetColor("_Color", Color.red);
+                _selectedMenuObject = clickedItem;
 
                 string clickedItemName = clickedItem == null ? null : clickedItem.name;
                 ActivateItem();
@@ -202,13 +203,14 @@ public class MenuManagerPause : MonoBehaviour
     }
     /// <summary>
     /// The options instance replaces the pause menu while it is open. Its GoBack makes a new pause
-    /// menu from its prefab, and this object's visuals stay hidden.
+    /// menu from its prefab, so this object is destroyed.
     /// </summary>
     private void ShowOptionsMenu()
     {			
 		_optionsMenuInstance = Instantiate(_optionsMenuPrefab, transform.position, Quaternion.AngleAxis(180f, Vector3.up)) as GameObject;
 		MenuManagerOptions menuManager = _optionsMenuInstance.GetComponent<MenuManagerOptions>();
 		_menuPause.SetActiveRecursively(false);
+		Destroy(gameObject);
     }
     private void HideOptionsMenu()
     {

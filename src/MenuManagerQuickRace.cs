@@ -339,7 +339,10 @@ public class MenuManagerQuickRace : MonoBehaviour   {
         }
 
         if (Input.GetKeyUp(KeyCode.Escape))
+        {
             GoBack();
+            return;
+        }
 
         // Down wins if both directions read in one frame. A vertical step also sets _moving, which
         // blocks the horizontal checks below in that same frame.
@@ -465,7 +468,7 @@ public class MenuManagerQuickRace : MonoBehaviour   {
     private void GoBack()
     {
         // The main menu is rebuilt at this menu's position, turned 180 degrees about the vertical
-        // axis. This object is then destroyed, so its Update stops.
+        // axis. This object is then destroyed at the end of the frame.
         Instantiate(this._mainMenuPrefab, this.transform.position, Quaternion.AngleAxis(180.0F, Vector3.up));
         Destroy(this.gameObject);
     }

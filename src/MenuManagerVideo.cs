@@ -410,8 +410,9 @@ public class MenuManagerVideo : MonoBehaviour {
 
         int index = _resolutionList.FindIndex(x => x.Contains(_currentResolution));
         // Steps back one place. The guard above ensures the current value is not already the first
-        // entry.
-        value = _resolutionList[--index];
+        // entry; a value missing from the list (index -1) goes to the first entry, as in
+        // NextResolution.
+        value = _resolutionList[Math.Max(--index, 0)];
 
         _currentResolution = value;
 

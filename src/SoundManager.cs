@@ -51,10 +51,9 @@ public class SoundManager : MonoBehaviour
 
     void Start()
     {
-        // Convert.ToSingle on the stored string throws FormatException if a key was never written
-        // to PlayerPrefs, because GetString then returns an empty string.
-        _stadiumAnnouncerVolume = Convert.ToSingle(PlayerPrefs.GetString("stadiumvolume"));
-        _soundFXVolume = Convert.ToSingle(PlayerPrefs.GetString("soundfxvolume"));
+        // A key never written to PlayerPrefs reads as the default the menu writes on a first run.
+        _stadiumAnnouncerVolume = Convert.ToSingle(PlayerPrefs.GetString("stadiumvolume", "1"));
+        _soundFXVolume = Convert.ToSingle(PlayerPrefs.GetString("soundfxvolume", "1"));
     }
 
     /// <summary>
@@ -62,8 +61,8 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void UpdateSoundVolumes()
     {
-        _stadiumAnnouncerVolume = Convert.ToSingle(PlayerPrefs.GetString("stadiumvolume"));
-        _soundFXVolume = Convert.ToSingle(PlayerPrefs.GetString("soundfxvolume"));
+        _stadiumAnnouncerVolume = Convert.ToSingle(PlayerPrefs.GetString("stadiumvolume", "1"));
+        _soundFXVolume = Convert.ToSingle(PlayerPrefs.GetString("soundfxvolume", "1"));
     }
 
     public void PlaySound(AudioClip audioClip)
@@ -106,9 +105,10 @@ public class SoundManager : MonoBehaviour
         // This checks _audioSource, but the clip plays through AudioSourceMusic.
         if (song != null && _audioSource != null)
         {
-            // PlayOneShot ignores loop, so this menu track plays only once.
             AudioSourceMusic.loop = true;
-            AudioSourceMusic.PlayOneShot(song, Convert.ToSingle(PlayerPrefs.GetString("musicvolume")));
+            AudioSourceMusic.volume = Convert.ToSingle(PlayerPrefs.GetString("musicvolume", "0.6"));
+            AudioSourceMusic.clip = song;
+            AudioSourceMusic.Play();
         }
     }
 
@@ -127,7 +127,7 @@ public class SoundManager : MonoBehaviour
         if (song != null && _audioSource != null)
         {
             AudioSourceMusic.loop = true;
-            AudioSourceMusic.volume = Convert.ToSingle(PlayerPrefs.GetString("musicvolume"));
+            AudioSourceMusic.volume = Convert.ToSingle(PlayerPrefs.GetString("musicvolume", "0.6"));
             AudioSourceMusic.clip = song;
             AudioSourceMusic.Play();
         }

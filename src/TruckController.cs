@@ -70,9 +70,8 @@ public class TruckController : MonoBehaviour
                 }
             }
 
-            // GetButton fires every frame while held, so holding Reset keeps calling ResetCar; a
-            // reset requires fuel left and the truck outside the pit area.
-            if (Input.GetButton("Reset") || Input.GetButtonDown("Joystick Reset"))
+            // One reset a press; a reset requires fuel left and the truck outside the pit area.
+            if (Input.GetButtonDown("Reset") || Input.GetButtonDown("Joystick Reset"))
             {
                 if (!_truck.InPitArea && _truck.FuelTankRemaining > 0)
                 {

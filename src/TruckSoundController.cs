@@ -584,9 +584,8 @@ public class TruckSoundController : MonoBehaviour
             {
                 if (collInfo.gameObject.tag == "Road")
                 {
-                    // Landing sounds play only during a race, and this dereferences
-                    // GameManagerMTR.Instance without a null check.
-                    if (GameManagerMTR.Instance.RaceStatus == RaceStatus.RaceStarted)
+                    // Landing sounds play only during a race.
+                    if (GameManagerMTR.Instance != null && GameManagerMTR.Instance.RaceStatus == RaceStatus.RaceStarted)
                     {
                         var groundCollisionVol = (collInfo.relativeVelocity.magnitude / _maxSpeed) * 100 / 100;
                         if (_soundFXVolume > 0)

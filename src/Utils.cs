@@ -52,13 +52,13 @@ public class Utils
 
         foreach (string fileName in fileEntries)
         {
-            // Searches for "/" only; paths with backslash separators keep index at -1 and add no
-            // file name.
-            int index = fileName.LastIndexOf("/");
+            // The file name follows the last separator, "/" or the backslash that Windows puts
+            // before it.
+            int index = fileName.LastIndexOfAny(new[] { '/', '\\' });
             string localPath = "Assets/" + path;
 
             if (index > 0)
-                localPath += fileName.Substring(index);
+                localPath += "/" + fileName.Substring(index + 1);
 
             Object t = Resources.LoadAssetAtPath(localPath, typeof(T));
 

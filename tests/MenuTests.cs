@@ -15,6 +15,7 @@ public class MenuTests : GameTest
         AudioSource music = SoundManager.Instance.AudioSourceMusic;
         Assert.Equal("Menu1", Host.LastClip(music).name);
         Assert.Equal(0.6f, Host.LastVolume(music), 3);
+        Assert.True(music.isPlaying && music.loop);
         Wait(2);
         float alpha = Find("IntroMenu_Graphic").renderer.material.color.a;
         Assert.True(Shown("IntroMenu") && alpha > 0.1f && alpha < 0.9f);
@@ -169,6 +170,12 @@ public class MenuTests : GameTest
         Assert.Equal("deferred", PlayerPrefs.GetString("rendertype"));
         Assert.Equal(0, QualitySettings.antiAliasing);
         Assert.Equal(0, QualitySettings.vSyncCount);
+        Key(KeyCode.Escape);
+        Screen.SetResolution(800, 600, false);
+        Click("Options_Text_VideoOptions");
+        Click("Vid_ArrowLeft_ScreenResolution");
+        Assert.Equal("640_480", Field<string>(Find("VideoMenu(Clone)").GetComponent<MenuManagerVideo>(), "_currentResolution"));
+        Assert.Empty(Host.Errors);
     }
 
     [Fact]
@@ -177,8 +184,7 @@ public class MenuTests : GameTest
         MainMenu();
         Click("Options");
         Click("Options_Text_AudioOptions");
-        Assert.Equal(0f, Find("Aud_Slider_MusicVolume").transform.localPosition.x);
-        Click("Aud_ArrowRight_MusicVolume");
+        Assert.Equal(1f, Find("Aud_Slider_MusicVolume").transform.localPosition.x);
         Click("Aud_ArrowRight_MusicVolume");
         Assert.Equal(0.7f, SoundManager.Instance.AudioSourceMusic.volume, 3);
         Click("Aud_ArrowLeft_EnginesVolume");
@@ -213,6 +219,12 @@ public class MenuTests : GameTest
         Key(KeyCode.Escape);
         Assert.False(Shown("Con_Popup_NA"));
         Assert.True(Shown("ControlsMenu(Clone)"));
+        Click("Con_Text_Customise");
+        Click("Con_Text_Back");
+        Assert.True(Shown("Con_Popup_NA"));
+        Key(KeyCode.Return);
+        Assert.False(Shown("Con_Popup_NA"));
+        Assert.True(Shown("ControlsMenu(Clone)"));
         Key(KeyCode.Escape);
         Assert.True(Shown("OptionsMenu(Clone)"));
         Assert.Null(Find("ControlsMenu(Clone)"));
@@ -221,7 +233,6 @@ public class MenuTests : GameTest
     [Fact]
     public void TruckSelectionStartsOneSessionOfNineTrucksAndOpensTheShop()
     {
-        MainMenu();
         Host.LoadLevel("TruckSelection");
         Key(KeyCode.LeftArrow);
         Assert.Equal("Max Diesel", Find("Text_DriverName").GetComponent<TextMesh>().text);
@@ -230,6 +241,7 @@ public class MenuTests : GameTest
         Assert.Equal(Find("Transform_Blue").transform.position, Camera.main.transform.position);
         Key(KeyCode.Escape);
         Assert.Equal("Menu", Host.Level);
+        Assert.Empty(Host.Errors);
         string first = NewSession(3);
         string second = NewSession(2);
         Assert.Equal("Shop", Host.Level);

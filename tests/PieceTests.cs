@@ -8,7 +8,6 @@ public class PieceTests : GameTest
     [Fact]
     public void SoundManagerPlaysAtTheSavedVolumesPausesMusicAndPicksASong()
     {
-        MainMenu();
         PlayerPrefs.SetString("soundfxvolume", "0.5");
         PlayerPrefs.SetString("stadiumvolume", "0.3");
         SoundManager sounds = SoundManager.Instance;

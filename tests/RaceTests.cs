@@ -76,6 +76,8 @@ public class RaceTests : GameTest
         Host.Frame();
         Assert.Equal(new Vector3(80, 0, 0), truck.transform.position);
         Assert.Equal(0f, truck.transform.eulerAngles.y, 3);
+        Wait(0.1f);
+        Assert.True(truck.transform.position.z > 0);
         health = truck.Health;
         float aiHealth = ais[0].Health;
         ais[0].transform.position = truck.transform.position;
@@ -266,5 +268,7 @@ public class RaceTests : GameTest
         Key(KeyCode.Escape);
         Key(KeyCode.Escape);
         Assert.True(Shown("PauseMenu(Clone)"));
+        Assert.Single(Host.Objects(), g => g.name == "PauseMenu(Clone)");
+        Assert.True(race.Paused);
     }
 }

@@ -9,8 +9,13 @@ namespace UnityEngine
 
         public static string GetString(string key)
         {
+            return GetString(key, string.Empty);
+        }
+
+        public static string GetString(string key, string defaultValue)
+        {
             string value;
-            return values.TryGetValue(key, out value) ? value : string.Empty;
+            return values.TryGetValue(key, out value) ? value : defaultValue;
         }
 
         public static void SetString(string key, string value)
