@@ -267,7 +267,6 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
                 SqliteDataAdapter dAd12 = new SqliteDataAdapter(sqlCommand, dbcon);
                 // itemid is bound as a plain int here, but GetUpgradeItemCost binds it in CO.EC
                 // form.
@@ -298,7 +297,6 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
                 SqliteDataAdapter dAd12 = new SqliteDataAdapter(sqlCommand, dbcon);
                 dAd12.SelectCommand.Parameters.AddWithValue("@itemid", itemId);
                 dAd12.Fill(dst);
@@ -519,7 +517,6 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
                 SqliteDataAdapter dAd12 = new SqliteDataAdapter(sqlCommand, dbcon);
                 dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
                 dAd12.Fill(dst);
@@ -550,7 +547,6 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
                 SqliteDataAdapter dAd12 = new SqliteDataAdapter(sqlCommand, dbcon);
                 dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
                 dAd12.Fill(dst);
@@ -579,7 +575,6 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
                 SqliteDataAdapter dAd12 = new SqliteDataAdapter(sqlCommand, dbcon);
                 dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
                 dAd12.Fill(dst);
@@ -609,7 +604,6 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
                 SqliteDataAdapter dAd12 = new SqliteDataAdapter(sqlCommand, dbcon);
                 dAd12.Fill(dst);
                 foreach (DataRow row in dst.Tables[0].Rows)
@@ -638,7 +632,6 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
                 SqliteDataAdapter dAd12 = new SqliteDataAdapter(sqlCommand, dbcon);
                 dAd12.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
                 dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
@@ -678,7 +671,6 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
                 SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
                 dAd12.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
                 dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
@@ -722,7 +714,6 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
                 SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
                 dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
                 dAd12.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
@@ -752,7 +743,6 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
                 SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
                 dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
                 dAd12.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
@@ -782,7 +772,6 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
                 SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
                 dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
                 dAd12.SelectCommand.Parameters.AddWithValue("@color", CO.EC(color.ToString()).ToLower());
@@ -812,7 +801,6 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
                 SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
                 // The id is bound in CO.EC form. If no row matches, the cost stays 0, and a
                 // purchase then deducts nothing.
@@ -848,7 +836,6 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
                 SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
                 dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
                 dAd12.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
@@ -878,7 +865,6 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
                 SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
                 dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
                 dAd12.Fill(dst);
@@ -906,7 +892,6 @@ public static int GetSessionNumberOfRaces(string sessionId)
         using (SqliteConnection dbcon = new SqliteConnection(_connString))
         {
             DataSet dst = new DataSet();
-            SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
             SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
             dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
             dAd12.Fill(dst);
@@ -936,7 +921,6 @@ public static List<TruckUpgradeItem> GetUpgradeItems()
         using (SqliteConnection dbcon = new SqliteConnection(_connString))
         {
             DataSet dst = new DataSet();
-            SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
             SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
             dAd12.Fill(dst);
             foreach (DataRow row in dst.Tables[0].Rows)
@@ -969,7 +953,6 @@ public static List<RaceStanding> GetRaceStandings(string sessionId)
         using (SqliteConnection dbcon = new SqliteConnection(_connString))
         {
             DataSet dst = new DataSet();
-            SqliteCommand dbcmd = (SqliteCommand)dbcon.CreateCommand();
             SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
             dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
             dAd12.Fill(dst);
