@@ -267,11 +267,11 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteDataAdapter dAd12 = new SqliteDataAdapter(sqlCommand, dbcon);
+                SqliteDataAdapter adapter = new SqliteDataAdapter(sqlCommand, dbcon);
                 // itemid is bound as a plain int here, but GetUpgradeItemCost binds it in CO.EC
                 // form.
-                dAd12.SelectCommand.Parameters.AddWithValue("@itemid", itemId);
-                dAd12.Fill(dst);
+                adapter.SelectCommand.Parameters.AddWithValue("@itemid", itemId);
+                adapter.Fill(dst);
                 // If several rows match, the category from the last row is kept. With no row the
                 // result stays empty.
                 foreach (DataRow row in dst.Tables[0].Rows)
@@ -297,9 +297,9 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteDataAdapter dAd12 = new SqliteDataAdapter(sqlCommand, dbcon);
-                dAd12.SelectCommand.Parameters.AddWithValue("@itemid", itemId);
-                dAd12.Fill(dst);
+                SqliteDataAdapter adapter = new SqliteDataAdapter(sqlCommand, dbcon);
+                adapter.SelectCommand.Parameters.AddWithValue("@itemid", itemId);
+                adapter.Fill(dst);
                 foreach (DataRow row in dst.Tables[0].Rows)
                 {
                     categorytier = row[0].ToString();
@@ -517,9 +517,9 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteDataAdapter dAd12 = new SqliteDataAdapter(sqlCommand, dbcon);
-                dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
-                dAd12.Fill(dst);
+                SqliteDataAdapter adapter = new SqliteDataAdapter(sqlCommand, dbcon);
+                adapter.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
+                adapter.Fill(dst);
                 foreach (DataRow row in dst.Tables[0].Rows)
                 {
                     // Uses select *, so these positions depend on the column order of
@@ -547,9 +547,9 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteDataAdapter dAd12 = new SqliteDataAdapter(sqlCommand, dbcon);
-                dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
-                dAd12.Fill(dst);
+                SqliteDataAdapter adapter = new SqliteDataAdapter(sqlCommand, dbcon);
+                adapter.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
+                adapter.Fill(dst);
                 foreach (DataRow row in dst.Tables[0].Rows)
                 {
                     trucks.Add(new TruckSessionData(row[0].ToString(), Utils.GetTruckColorFromString(CO.DC(row[1].ToString())), CO.DC(row[2].ToString()), CO.DC(row[3].ToString()), System.Convert.ToInt32(CO.DC(row[4].ToString())), System.Convert.ToInt32(CO.DC(row[5].ToString())), System.Convert.ToInt32(CO.DC(row[6].ToString()))));
@@ -575,9 +575,9 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteDataAdapter dAd12 = new SqliteDataAdapter(sqlCommand, dbcon);
-                dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
-                dAd12.Fill(dst);
+                SqliteDataAdapter adapter = new SqliteDataAdapter(sqlCommand, dbcon);
+                adapter.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
+                adapter.Fill(dst);
                 foreach (DataRow row in dst.Tables[0].Rows)
                 {
                     trucks.Add(new TruckSessionData(row[0].ToString(), Utils.GetTruckColorFromString(CO.DC(row[1].ToString())), CO.DC(row[2].ToString()), CO.DC(row[3].ToString()), System.Convert.ToInt32(CO.DC(row[4].ToString())), System.Convert.ToInt32(CO.DC(row[5].ToString())), System.Convert.ToInt32(CO.DC(row[6].ToString()))));
@@ -604,8 +604,8 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteDataAdapter dAd12 = new SqliteDataAdapter(sqlCommand, dbcon);
-                dAd12.Fill(dst);
+                SqliteDataAdapter adapter = new SqliteDataAdapter(sqlCommand, dbcon);
+                adapter.Fill(dst);
                 foreach (DataRow row in dst.Tables[0].Rows)
                 {
                     // Colors are turned into TruckColor from the stored text as it is.
@@ -632,10 +632,10 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteDataAdapter dAd12 = new SqliteDataAdapter(sqlCommand, dbcon);
-                dAd12.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
-                dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
-                dAd12.Fill(dst);
+                SqliteDataAdapter adapter = new SqliteDataAdapter(sqlCommand, dbcon);
+                adapter.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
+                adapter.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
+                adapter.Fill(dst);
                 foreach (DataRow row in dst.Tables[0].Rows)
                 {
                     // effect1value and effect2value must parse as integers. One bad row ends the
@@ -671,10 +671,10 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
-                dAd12.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
-                dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
-                dAd12.Fill(dst);
+                SqliteDataAdapter adapter = new SqliteDataAdapter(query, dbcon);
+                adapter.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
+                adapter.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
+                adapter.Fill(dst);
                 foreach (DataRow row in dst.Tables[0].Rows)
                 {
                     // A row is used only when its item id is numeric. Otherwise the default item
@@ -714,10 +714,10 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
-                dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
-                dAd12.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
-                dAd12.Fill(dst);
+                SqliteDataAdapter adapter = new SqliteDataAdapter(query, dbcon);
+                adapter.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
+                adapter.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
+                adapter.Fill(dst);
                 foreach (DataRow row in dst.Tables[0].Rows)
                 {
                     driverName = row[0].ToString();
@@ -743,11 +743,11 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
-                dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
-                dAd12.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
-                dAd12.SelectCommand.Parameters.AddWithValue("@itemid", itemId);
-                dAd12.Fill(dst);
+                SqliteDataAdapter adapter = new SqliteDataAdapter(query, dbcon);
+                adapter.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
+                adapter.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
+                adapter.SelectCommand.Parameters.AddWithValue("@itemid", itemId);
+                adapter.Fill(dst);
                 foreach (DataRow row in dst.Tables[0].Rows)
                 {
                     // If several rows match, the last one read wins.
@@ -772,10 +772,10 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
-                dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
-                dAd12.SelectCommand.Parameters.AddWithValue("@color", CO.EC(color.ToString()).ToLower());
-                dAd12.Fill(dst);
+                SqliteDataAdapter adapter = new SqliteDataAdapter(query, dbcon);
+                adapter.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
+                adapter.SelectCommand.Parameters.AddWithValue("@color", CO.EC(color.ToString()).ToLower());
+                adapter.Fill(dst);
                 foreach (DataRow row in dst.Tables[0].Rows)
                 {
                     // Converts the column as returned. A value that is not numeric throws, is
@@ -801,11 +801,11 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
+                SqliteDataAdapter adapter = new SqliteDataAdapter(query, dbcon);
                 // The id is bound in CO.EC form. If no row matches, the cost stays 0, and a
                 // purchase then deducts nothing.
-                dAd12.SelectCommand.Parameters.AddWithValue("@itemid", CO.EC(itemId.ToString()));
-                dAd12.Fill(dst);
+                adapter.SelectCommand.Parameters.AddWithValue("@itemid", CO.EC(itemId.ToString()));
+                adapter.Fill(dst);
                 foreach (DataRow row in dst.Tables[0].Rows)
                 {
                     itemCost = System.Convert.ToInt32(row[0]);
@@ -836,10 +836,10 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
-                dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
-                dAd12.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
-                dAd12.Fill(dst);
+                SqliteDataAdapter adapter = new SqliteDataAdapter(query, dbcon);
+                adapter.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
+                adapter.SelectCommand.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
+                adapter.Fill(dst);
                 foreach (DataRow row in dst.Tables[0].Rows)
                 {
                     numRefills = System.Convert.ToInt32(row[0]);
@@ -865,9 +865,9 @@ public class Database
             using (SqliteConnection dbcon = new SqliteConnection(_connString))
             {
                 DataSet dst = new DataSet();
-                SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
-                dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
-                dAd12.Fill(dst);
+                SqliteDataAdapter adapter = new SqliteDataAdapter(query, dbcon);
+                adapter.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
+                adapter.Fill(dst);
                 foreach (DataRow row in dst.Tables[0].Rows)
                 {
                     sessionRaceNumber = System.Convert.ToInt32(row[0].ToString());
@@ -892,9 +892,9 @@ public static int GetSessionNumberOfRaces(string sessionId)
         using (SqliteConnection dbcon = new SqliteConnection(_connString))
         {
             DataSet dst = new DataSet();
-            SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
-            dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
-            dAd12.Fill(dst);
+            SqliteDataAdapter adapter = new SqliteDataAdapter(query, dbcon);
+            adapter.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
+            adapter.Fill(dst);
             foreach (DataRow row in dst.Tables[0].Rows)
             {
                 numberOfRaces = System.Convert.ToInt32(row[0].ToString());
@@ -921,8 +921,8 @@ public static List<TruckUpgradeItem> GetUpgradeItems()
         using (SqliteConnection dbcon = new SqliteConnection(_connString))
         {
             DataSet dst = new DataSet();
-            SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
-            dAd12.Fill(dst);
+            SqliteDataAdapter adapter = new SqliteDataAdapter(query, dbcon);
+            adapter.Fill(dst);
             foreach (DataRow row in dst.Tables[0].Rows)
             {
                 truckUpgradeItems.Add(new TruckUpgradeItem(System.Convert.ToInt32(row[0].ToString()), row[1].ToString(), row[2].ToString(), System.Convert.ToInt32(row[3]), row[4].ToString(), row[5].ToString(), System.Convert.ToInt32(row[6].ToString()), row[7].ToString(), System.Convert.ToInt32(row[8].ToString())));
@@ -953,9 +953,9 @@ public static List<RaceStanding> GetRaceStandings(string sessionId)
         using (SqliteConnection dbcon = new SqliteConnection(_connString))
         {
             DataSet dst = new DataSet();
-            SqliteDataAdapter dAd12 = new SqliteDataAdapter(query, dbcon);
-            dAd12.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
-            dAd12.Fill(dst);
+            SqliteDataAdapter adapter = new SqliteDataAdapter(query, dbcon);
+            adapter.SelectCommand.Parameters.AddWithValue("@sessionid", sessionId);
+            adapter.Fill(dst);
             foreach (DataRow row in dst.Tables[0].Rows)
             {
                 // The color is read as stored, without CO.DC.
