@@ -436,11 +436,10 @@ public class Database
     {
         try
         {
-            string query = string.Empty;
             // tankSize is spliced into the column name, so only 3, 6 and 9 name real columns. Any
             // other size makes the command fail, and the failure is only logged. No lower bound is
             // checked, so the count can go below zero.
-            query = @"update trucksessiondata set nitrorefills" + tankSize.ToString() + "L = nitrorefills" + tankSize.ToString() + "L - 1 where sessionid = @sessionid and color = @color";
+            string query = @"update trucksessiondata set nitrorefills" + tankSize.ToString() + "L = nitrorefills" + tankSize.ToString() + "L - 1 where sessionid = @sessionid and color = @color";
             using (SqliteConnection connection = new SqliteConnection(_connString))
             {
                 SqliteCommand command = connection.CreateCommand();

@@ -208,7 +208,6 @@ public class MenuManagerPause : MonoBehaviour
     private void ShowOptionsMenu()
     {			
 		_optionsMenuInstance = Instantiate(_optionsMenuPrefab, transform.position, Quaternion.AngleAxis(180f, Vector3.up)) as GameObject;
-		MenuManagerOptions menuManager = _optionsMenuInstance.GetComponent<MenuManagerOptions>();
 		_menuPause.SetActiveRecursively(false);
 		Destroy(gameObject);
     }

@@ -587,7 +587,6 @@ public class TruckSoundController : MonoBehaviour
                     // Landing sounds play only during a race.
                     if (GameManagerMTR.Instance != null && GameManagerMTR.Instance.RaceStatus == RaceStatus.RaceStarted)
                     {
-                        var groundCollisionVol = (collInfo.relativeVelocity.magnitude / _maxSpeed) * 100 / 100;
                         if (_soundFXVolume > 0)
                         {
                             SuspensionLandAudio.PlayOneShot(SuspensionLand, _soundFXVolume / 5);

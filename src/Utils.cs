@@ -168,7 +168,7 @@ public class Utils
         {
             // True for anything Convert.ToInt64 accepts, including bool and null (which converts
             // to 0); decimal strings and out-of-range values return false.
-            long r = System.Convert.ToInt64(value);
+            System.Convert.ToInt64(value);
             Return = true;
         }
         catch
