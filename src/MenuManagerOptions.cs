@@ -188,10 +188,9 @@ public class MenuManagerOptions : MonoBehaviour
 			return;
 			
 		// get index of previous camera distance
-		string nextCameraDistance = _cameraDistanceList.Find(x => x.Contains(_currentCameraDistance));
 		int nextIndex = _cameraDistanceList.FindIndex(x => x.Contains(_currentCameraDistance));
 		nextIndex--;
-		nextCameraDistance = _cameraDistanceList[nextIndex];
+		string nextCameraDistance = _cameraDistanceList[nextIndex];
 		
 		_currentCameraDistance = nextCameraDistance;
 		
@@ -212,10 +211,9 @@ public class MenuManagerOptions : MonoBehaviour
 			return;
 			
 		// get index of next camera distance
-		string nextCameraDistance = _cameraDistanceList.Find(x => x.Contains(_currentCameraDistance));
 		int nextIndex = _cameraDistanceList.FindIndex(x => x.Contains(_currentCameraDistance));
 		nextIndex++;
-		nextCameraDistance = _cameraDistanceList[nextIndex];
+		string nextCameraDistance = _cameraDistanceList[nextIndex];
 		
 		_currentCameraDistance = nextCameraDistance;
 		

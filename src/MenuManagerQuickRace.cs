@@ -222,10 +222,8 @@ public class MenuManagerQuickRace : MonoBehaviour   {
         // each Next method.
         if (this._currentNumberOfRaces == this._numberOfRacesList[0])
             return;
-        // Only the index from the next line is used, because baseString is overwritten from the
-        // list. Matching uses Contains, which works here because no entry in any list is a
-        // substring of another.
-        baseString = this._numberOfRacesList.Find(delegate(string x) { return x.Contains(this._currentNumberOfRaces); });
+        // Matching uses Contains, which works here because no entry in any list is a substring of
+        // another.
         index = this._numberOfRacesList.FindIndex(delegate(string x) { return x.Contains(this._currentNumberOfRaces); });
         baseString = this._numberOfRacesList[--index];
         this._currentNumberOfRaces = baseString;
@@ -238,7 +236,6 @@ public class MenuManagerQuickRace : MonoBehaviour   {
         int index;
         if (this._currentNumberOfRaces == this._numberOfRacesList[this._numberOfRacesList.Count - 1])
             return;
-        baseString = this._numberOfRacesList.Find(delegate(string x) { return x.Contains(this._currentNumberOfRaces); });
         index = this._numberOfRacesList.FindIndex(delegate(string x) { return x.Contains(this._currentNumberOfRaces); });
         baseString = this._numberOfRacesList[++index];
         this._currentNumberOfRaces = baseString;
@@ -251,7 +248,6 @@ public class MenuManagerQuickRace : MonoBehaviour   {
         int index;
         if (this._currentNumberOfLaps == this._numberOfLapsList[0])
             return;
-        baseString = this._numberOfLapsList.Find(delegate(string x) { return x.Contains(this._currentNumberOfLaps); });
         index = this._numberOfLapsList.FindIndex(delegate(string x) { return x.Contains(this._currentNumberOfLaps); });
         baseString = this._numberOfLapsList[--index];
         this._currentNumberOfLaps = baseString;
@@ -264,7 +260,6 @@ public class MenuManagerQuickRace : MonoBehaviour   {
         int index;
         if (this._currentNumberOfLaps == this._numberOfLapsList[this._numberOfLapsList.Count - 1])
             return;
-        baseString = this._numberOfLapsList.Find(delegate(string x) { return x.Contains(this._currentNumberOfLaps); });
         index = this._numberOfLapsList.FindIndex(delegate(string x) { return x.Contains(this._currentNumberOfLaps); });
         baseString = this._numberOfLapsList[++index];
         this._currentNumberOfLaps = baseString;
@@ -277,7 +272,6 @@ public class MenuManagerQuickRace : MonoBehaviour   {
         int index;
         if (this._currentDifficulty == this._difficultyList[0])
             return;
-        baseString = this._difficultyList.Find(delegate(string x) { return x.Contains(this._currentDifficulty); });
         index = this._difficultyList.FindIndex(delegate(string x) { return x.Contains(this._currentDifficulty); });
         baseString = this._difficultyList[--index];
         this._currentDifficulty = baseString;
@@ -290,7 +284,6 @@ public class MenuManagerQuickRace : MonoBehaviour   {
         int index;
         if (this._currentDifficulty == this._difficultyList[this._difficultyList.Count - 1])
             return;
-        baseString = this._difficultyList.Find(delegate(string x) { return x.Contains(this._currentDifficulty); });
         index = this._difficultyList.FindIndex(delegate(string x) { return x.Contains(this._currentDifficulty); });
         baseString = this._difficultyList[++index];
         this._currentDifficulty = baseString;

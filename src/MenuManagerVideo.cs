@@ -405,14 +405,11 @@ public class MenuManagerVideo : MonoBehaviour {
             return;
         }
 
-        // The value found here is replaced two lines later. Only the index is used.
-        string value = _resolutionList.Find(x => x.Contains(_currentResolution));
-
         int index = _resolutionList.FindIndex(x => x.Contains(_currentResolution));
         // Steps back one place. The guard above ensures the current value is not already the first
         // entry; a value missing from the list (index -1) goes to the first entry, as in
         // NextResolution.
-        value = _resolutionList[Math.Max(--index, 0)];
+        string value = _resolutionList[Math.Max(--index, 0)];
 
         _currentResolution = value;
 
@@ -425,10 +422,8 @@ public class MenuManagerVideo : MonoBehaviour {
             return;
         }
 
-        string value = _resolutionList.Find(x => x.Contains(_currentResolution));
-
         int index = _resolutionList.FindIndex(x => x.Contains(_currentResolution));
-        value = _resolutionList[++index];
+        string value = _resolutionList[++index];
 
         _currentResolution = value;
 
@@ -441,10 +436,8 @@ public class MenuManagerVideo : MonoBehaviour {
             return;
         }
 
-        string value = _qualityPresetList.Find(x => x.Contains(_currentQualityPreset));
-
         int index = _qualityPresetList.FindIndex(x => x.Contains(_currentQualityPreset));
-        value = _qualityPresetList[--index];
+        string value = _qualityPresetList[--index];
 
         _currentQualityPreset = value;
 
@@ -457,10 +450,8 @@ public class MenuManagerVideo : MonoBehaviour {
             return;
         }
 
-        string value = _qualityPresetList.Find(x => x.Contains(_currentQualityPreset));
-
         int index = _qualityPresetList.FindIndex(x => x.Contains(_currentQualityPreset));
-        value = _qualityPresetList[++index];
+        string value = _qualityPresetList[++index];
 
         _currentQualityPreset = value;
 
@@ -606,10 +597,8 @@ public class MenuManagerVideo : MonoBehaviour {
 			return;
 		}
 
-		string value = _shadowQualityList.Find(x => x.Contains(_currentShadowQuality));
-		
 		int index = _shadowQualityList.FindIndex(x => x.Contains(_currentShadowQuality));
-		value = _shadowQualityList[--index];
+		string value = _shadowQualityList[--index];
 		
 		_currentShadowQuality = value;
 		
@@ -621,10 +610,8 @@ public class MenuManagerVideo : MonoBehaviour {
             return;
         }
 
-        string value = _shadowQualityList.Find(x => x.Contains(_currentShadowQuality));
-
         int index = _shadowQualityList.FindIndex(x => x.Contains(_currentShadowQuality));
-        value = _shadowQualityList[++index];
+        string value = _shadowQualityList[++index];
 
         _currentShadowQuality = value;
 
@@ -636,10 +623,8 @@ public class MenuManagerVideo : MonoBehaviour {
             return;
         }
 
-        string value = _textureQualityList.Find(x => x.Contains(_currentTextureQuality));
-
         int index = _textureQualityList.FindIndex(x => x.Contains(_currentTextureQuality));
-        value = _textureQualityList[--index];
+        string value = _textureQualityList[--index];
 
         _currentTextureQuality = value;
 
@@ -651,10 +636,8 @@ public class MenuManagerVideo : MonoBehaviour {
             return;
         }
 
-        string value = _textureQualityList.Find(x => x.Contains(_currentTextureQuality));
-
         int index = _textureQualityList.FindIndex(x => x.Contains(_currentTextureQuality));
-        value = _textureQualityList[++index];
+        string value = _textureQualityList[++index];
 
         _currentTextureQuality = value;
 
@@ -666,10 +649,8 @@ public class MenuManagerVideo : MonoBehaviour {
             return;
         }
 
-        string value = _renderTypeList.Find(x => x.Contains(_currentRenderType));
-
         int index = _renderTypeList.FindIndex(x => x.Contains(_currentRenderType));
-        value = _renderTypeList[--index];
+        string value = _renderTypeList[--index];
 
         _currentRenderType = value;
 
@@ -681,10 +662,8 @@ public class MenuManagerVideo : MonoBehaviour {
             return;
         }
 
-        string value = _renderTypeList.Find(x => x.Contains(_currentRenderType));
-
         int index = _renderTypeList.FindIndex(x => x.Contains(_currentRenderType));
-        value = _renderTypeList[++index];
+        string value = _renderTypeList[++index];
 
         _currentRenderType = value;
 
@@ -696,10 +675,8 @@ public class MenuManagerVideo : MonoBehaviour {
             return;
         }
 
-        string value = _antiTypeList.Find(x => x.Contains(_currentAntiType));
-
         int index = _antiTypeList.FindIndex(x => x.Contains(_currentAntiType));
-        value = _antiTypeList[--index];
+        string value = _antiTypeList[--index];
 
         _currentAntiType = value;
 
@@ -711,10 +688,8 @@ public class MenuManagerVideo : MonoBehaviour {
             return;
         }
 
-        string value = _antiTypeList.Find(x => x.Contains(_currentAntiType));
-
         int index = _antiTypeList.FindIndex(x => x.Contains(_currentAntiType));
-        value = _antiTypeList[++index];
+        string value = _antiTypeList[++index];
 
         _currentAntiType = value;
 
