@@ -188,11 +188,11 @@ public class MenuManagerOptions : MonoBehaviour
 			return;
 			
 		// get index of previous camera distance
-		int nextIndex = _cameraDistanceList.FindIndex(x => x.Contains(_currentCameraDistance));
-		nextIndex--;
-		string nextCameraDistance = _cameraDistanceList[nextIndex];
+		int previousIndex = _cameraDistanceList.FindIndex(x => x.Contains(_currentCameraDistance));
+		previousIndex--;
+		string previousCameraDistance = _cameraDistanceList[previousIndex];
 		
-		_currentCameraDistance = nextCameraDistance;
+		_currentCameraDistance = previousCameraDistance;
 		
 		// Instance is non-null only while a game is running, so from the main menu the change
 		// applies only through PlayerPrefs on GoBack.
