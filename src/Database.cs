@@ -167,8 +167,8 @@ public class Database
                 command.Parameters.AddWithValue("@currentmoney", CO.EC(truckSessionData.CurrentMoney.ToString()));
                 command.Parameters.AddWithValue("@totalearnings", CO.EC(truckSessionData.TotalEarnings.ToString()));
                 command.Parameters.AddWithValue("@nitrorefills", CO.EC(truckSessionData.NitroRefills.ToString()));
-                command.Parameters.AddWithValue("@drivername", CO.EC(truckSessionData.DriverName.ToString()));
-                command.Parameters.AddWithValue("@playertype", CO.EC(truckSessionData.PlayerType.ToString()));
+                command.Parameters.AddWithValue("@drivername", CO.EC(truckSessionData.DriverName));
+                command.Parameters.AddWithValue("@playertype", CO.EC(truckSessionData.PlayerType));
                 command.CommandText = query;
                 connection.Open();
                 command.ExecuteNonQuery();
@@ -334,7 +334,7 @@ public class Database
                 command.Parameters.AddWithValue("@color", CO.EC(truckColor.ToString()).ToLower());
                 command.Parameters.AddWithValue("@sessionid", sessionId);
                 command.Parameters.AddWithValue("@category", CO.EC(category));
-                command.Parameters.AddWithValue("@categorytier", CO.EC(categorytier.ToString()));
+                command.Parameters.AddWithValue("@categorytier", CO.EC(categorytier));
                 command.CommandText = query;
                 connection.Open();
                 command.ExecuteNonQuery();

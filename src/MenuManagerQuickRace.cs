@@ -480,9 +480,9 @@ public class MenuManagerQuickRace : MonoBehaviour   {
 
         // Choices are written to PlayerPrefs only here. Values changed and then left via Back are
         // not saved.
-        PlayerPrefs.SetString("quickrace_numberofraces", this._currentNumberOfRaces.ToString());
-        PlayerPrefs.SetString("quickrace_numberoflaps", this._currentNumberOfLaps.ToString());
-        PlayerPrefs.SetString("quickrace_difficulty", this._currentDifficulty.ToString());
+        PlayerPrefs.SetString("quickrace_numberofraces", this._currentNumberOfRaces);
+        PlayerPrefs.SetString("quickrace_numberoflaps", this._currentNumberOfLaps);
+        PlayerPrefs.SetString("quickrace_difficulty", this._currentDifficulty);
         // The race type and menu mode are stored as strings in PlayerPrefs for the next scene to
         // read, since this object does not survive the level load.
         PlayerPrefs.SetString("CurrentRaceType", "QuickRace");

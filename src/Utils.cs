@@ -96,7 +96,7 @@ public class Utils
             if (resolution.width == System.Convert.ToInt32(width) && resolution.height == System.Convert.ToInt32(height))
             {
                 Screen.SetResolution(System.Convert.ToInt32(width), System.Convert.ToInt32(height), true);
-                Debug.Log("Saving resolution as width = [" + width.ToString() + "], Height = [" + height.ToString() + "]");
+                Debug.Log("Saving resolution as width = [" + width + "], Height = [" + height + "]");
                 PlayerPrefs.SetString("resolution", resolutionValue);
             }
         }
