@@ -78,7 +78,7 @@ public class MechanicController : MonoBehaviour
 
         //default to the first waypoint
         _steerForTarget.Target = wayPointContainer.transform.Find("Waypoint_1");
-        _target = _steerForTarget.Target;;
+        _target = _steerForTarget.Target;
 
         if (_truck.transform.localEulerAngles.y >= 315f || _truck.transform.localEulerAngles.y <= 135f)
         {

@@ -51,7 +51,7 @@ public class MenuManagerControlsDemo : MonoBehaviour
     private void Start()
     {
         // Used alongside _menuCamera; null if the camera has no MenuManager.
-        _mainMenuManager = (_menuCamera.GetComponent<MenuManager>());
+        _mainMenuManager = _menuCamera.GetComponent<MenuManager>();
 
         _selectedMenuObject = _back;
     }

@@ -63,7 +63,7 @@ public class MenuManagerHowToPlay : MonoBehaviour
     // Use this for initialization
     private void Start()
     {
-        _mainMenuManager = (_menuCamera.GetComponent<MenuManager>());
+        _mainMenuManager = _menuCamera.GetComponent<MenuManager>();
     }
 
     private void OnEnable()

@@ -480,7 +480,7 @@ public class MenuManagerOptions : MonoBehaviour
 		// Draws the custom cursor at the mouse. The Y value is flipped because GUI rows count down
 		// from the top while mouse Y counts up from the bottom; the -11 and -5 offsets shift the
 		// 48x48 image relative to the pointer.
-		GUI.DrawTexture(new Rect((Input.mousePosition.x)-11, Screen.height - Input.mousePosition.y-5, (48), (48)), _cursor);
+		GUI.DrawTexture(new Rect(Input.mousePosition.x-11, Screen.height - Input.mousePosition.y-5, 48, 48), _cursor);
 	}
 
 }

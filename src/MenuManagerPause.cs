@@ -288,6 +288,6 @@ public class MenuManagerPause : MonoBehaviour
 	
 	private void OnGUI()
 	{
-		GUI.DrawTexture(new Rect((Input.mousePosition.x)-11, Screen.height - Input.mousePosition.y-5, (48), (48)), _cursor);
+		GUI.DrawTexture(new Rect(Input.mousePosition.x-11, Screen.height - Input.mousePosition.y-5, 48, 48), _cursor);
 	}
 }
