@@ -223,7 +223,7 @@ public class MenuManagerPause : MonoBehaviour
     private void QuitGame()
     {
         PlayerPrefs.SetString("menumode", "menu");
-        Instantiate(_loadingMenuPrefab, new Vector3(0,0,0), Quaternion.identity);
+        Instantiate(_loadingMenuPrefab, Vector3.zero, Quaternion.identity);
         GameManagerMTR.Instance.UnPause();
         Application.LoadLevel(0);
     }
