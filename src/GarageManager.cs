@@ -47,14 +47,14 @@ public class GarageManager : MonoBehaviour
     public void SpawnMechanic(int spawnIndex, Transform wayPointContainer, GameObject truck)
     {
         // If no child has this name, Find returns null and the next line throws.
-        Transform sp = transform.Find("Garage_SpawnContainer" + spawnIndex);
- 		GameObject mca = Instantiate (_mechanicPrefab, sp.position, Quaternion.identity) as GameObject;
+        Transform spawnPoint = transform.Find("Garage_SpawnContainer" + spawnIndex);
+ 		GameObject mechanic = Instantiate (_mechanicPrefab, spawnPoint.position, Quaternion.identity) as GameObject;
         //assign the correct skin to the mechanic
-        Transform mechSkin = mca.transform.Find("Mechanic01");
+        Transform mechSkin = mechanic.transform.Find("Mechanic01");
         mechSkin.renderer.material = Resources.Load("Mechanic/mechanic_" + _truckColor) as Material;
         
-        MechanicController mc = mca.GetComponent<MechanicController>();
-        mc.AssignToTruck(sp, wayPointContainer, truck);
+        MechanicController mc = mechanic.GetComponent<MechanicController>();
+        mc.AssignToTruck(spawnPoint, wayPointContainer, truck);
     }
 
     /// <summary>

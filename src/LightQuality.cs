@@ -15,12 +15,12 @@ public class LightQuality : MonoBehaviour
     /// </summary>
     public void SetLightQuality()
     {
-        string ss = PlayerPrefs.GetString("shadowquality");
-        if (ss == "ultra" || ss == "high")
+        string shadowQuality = PlayerPrefs.GetString("shadowquality");
+        if (shadowQuality == "ultra" || shadowQuality == "high")
         {
             _light.shadows = LightShadows.Soft;
         }
-        else if (ss == "medium")
+        else if (shadowQuality == "medium")
         {
             _light.shadows = LightShadows.Hard;
         }

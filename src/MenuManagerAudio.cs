@@ -61,21 +61,21 @@ public class MenuManagerAudio : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
-        Vector3 pos = _sliderMusicVolume.transform.localPosition;
-        pos.x = GetMusicVolumeSliderPosition();
-        _sliderMusicVolume.transform.localPosition = pos;
+        Vector3 musicPos = _sliderMusicVolume.transform.localPosition;
+        musicPos.x = GetMusicVolumeSliderPosition();
+        _sliderMusicVolume.transform.localPosition = musicPos;
 
-        Vector3 pos2 = _sliderEnginesVolume.transform.localPosition;
-        pos2.x = GetEnginesVolumeSliderPosition();
-        _sliderEnginesVolume.transform.localPosition = pos2;
+        Vector3 enginesPos = _sliderEnginesVolume.transform.localPosition;
+        enginesPos.x = GetEnginesVolumeSliderPosition();
+        _sliderEnginesVolume.transform.localPosition = enginesPos;
 
-        Vector3 pos3 = _sliderSoundFXVolume.transform.localPosition;
-        pos3.x = GetSoundFXVolumeSliderPosition();
-        _sliderSoundFXVolume.transform.localPosition = pos3;
+        Vector3 soundFXPos = _sliderSoundFXVolume.transform.localPosition;
+        soundFXPos.x = GetSoundFXVolumeSliderPosition();
+        _sliderSoundFXVolume.transform.localPosition = soundFXPos;
 
-        Vector3 pos4 = _sliderStadiumAnnouncerVolume.transform.localPosition;
-        pos4.x = GetStadiumVolumeSliderPosition();
-        _sliderStadiumAnnouncerVolume.transform.localPosition = pos4;
+        Vector3 stadiumPos = _sliderStadiumAnnouncerVolume.transform.localPosition;
+        stadiumPos.x = GetStadiumVolumeSliderPosition();
+        _sliderStadiumAnnouncerVolume.transform.localPosition = stadiumPos;
     }
 
     // Update is called once per frame
@@ -296,22 +296,22 @@ public class MenuManagerAudio : MonoBehaviour
 
     private float GetEnginesVolumeSliderPosition()
     {
-        string sliderPos2 = (PlayerPrefs.GetString("enginesvolumesliderpos") == string.Empty ? "5" : PlayerPrefs.GetString("enginesvolumesliderpos"));
-        return Convert.ToSingle(sliderPos2);
+        string sliderPos = (PlayerPrefs.GetString("enginesvolumesliderpos") == string.Empty ? "5" : PlayerPrefs.GetString("enginesvolumesliderpos"));
+        return Convert.ToSingle(sliderPos);
     }
 
     private float GetSoundFXVolumeSliderPosition()
     {
-        string sliderPos3 = (PlayerPrefs.GetString("soundfxvolumesliderpos") == string.Empty ? "5" : PlayerPrefs.GetString("soundfxvolumesliderpos"));
-        return Convert.ToSingle(sliderPos3);
+        string sliderPos = (PlayerPrefs.GetString("soundfxvolumesliderpos") == string.Empty ? "5" : PlayerPrefs.GetString("soundfxvolumesliderpos"));
+        return Convert.ToSingle(sliderPos);
     }
 
     private float GetStadiumVolumeSliderPosition()
     {
         // The key spelling "stadiumvolumevolumesliderpos" must stay identical to the one in
         // SaveSettings, or the announcer setting is lost between sessions.
-        string sliderPos4 = (PlayerPrefs.GetString("stadiumvolumevolumesliderpos") == string.Empty ? "5" : PlayerPrefs.GetString("stadiumvolumevolumesliderpos"));
-        return Convert.ToSingle(sliderPos4);
+        string sliderPos = (PlayerPrefs.GetString("stadiumvolumevolumesliderpos") == string.Empty ? "5" : PlayerPrefs.GetString("stadiumvolumevolumesliderpos"));
+        return Convert.ToSingle(sliderPos);
     }
 
     /// <summary>

@@ -360,9 +360,9 @@ public class ShopManager : MonoBehaviour
                 // Item ids come from the scene object name: "Item_12" becomes 12. Any name that
                 // isn't "Item_" plus digits makes Convert.ToInt32 throw.
                 int itemId = Convert.ToInt32(_selectedItem.gameObject.name.Replace("Item_", string.Empty));
-                string statusId = Database.GetTruckUpgradeItemStatus(_sessionId, _currentPlayerColor, itemId);
-                if (statusId == "new") BuySelectedItem();
-                else if (statusId == "owned") EquipSelectedItem();                
+                string status = Database.GetTruckUpgradeItemStatus(_sessionId, _currentPlayerColor, itemId);
+                if (status == "new") BuySelectedItem();
+                else if (status == "owned") EquipSelectedItem();                
 
             }
             // ShowItem still runs afterwards for every click, but it returns at once for anything

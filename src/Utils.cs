@@ -162,19 +162,19 @@ public class Utils
     /// <returns>true or false depending on the test result</returns>
     public static bool IsNumeric(object value)
     {
-        bool Return = false;
+        bool isNumeric = false;
 
         try
         {
             // True for anything Convert.ToInt64 accepts, including bool and null (which converts
             // to 0); decimal strings and out-of-range values return false.
             System.Convert.ToInt64(value);
-            Return = true;
+            isNumeric = true;
         }
         catch
         {
         }
 
-        return Return;
+        return isNumeric;
     }
 }
